@@ -1,0 +1,101 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+
+using Rhino;
+using Rhino.Geometry;
+
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Types;
+using Grasshopper.Kernel.Parameters;
+
+using CORE.Grasshopper.Properties;
+
+namespace CORE.Grasshopper
+{
+    public class GH_ExcelWrite : COREcomponent<GH_ExcelWrite>
+    {
+        #region [Component Settings]
+        public GH_ExcelWrite() : base("Write To Excel", "XL Out", "Write attributes to an Excel worksheet", Constants.ProjectName, "Excel") { }
+        public override GH_Exposure Exposure => GH_Exposure.primary;
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        {
+            pManager.AddTextParameter("Workbook Filepath", "Wb", "Path to the excel file to open. If none is provided, the open workbook will be read or a new one will be created.", GH_ParamAccess.item);
+            pManager[0].Optional = true;
+
+            pManager.AddTextParameter("Worksheet Name", "Ws", "Worksheet name or index (starting from 1). If none is provided, the frontmost worksheet will be used", GH_ParamAccess.item);
+            pManager[1].Optional = true;
+
+            pManager.AddGenericParameter("Attributes", "D", "A list of core attributes to write", GH_ParamAccess.list);
+            pManager[2].Optional = true;
+
+            pManager.AddTextParameter("Location Address", "A", "The starting address", GH_ParamAccess.item, "A1");
+            pManager[3].Optional = true;
+
+            pManager.AddTextParameter("Settings", "O", "Excel Workbook options", GH_ParamAccess.item);
+            pManager[4].Optional = true;
+
+            pManager.AddIntegerParameter("Clear", "C", "If true, the contents of the range will be cleared prior to writing new data", GH_ParamAccess.item, 0);
+            pManager[5].Optional = true;
+
+            pManager.AddBooleanParameter("Stream", "_S", "Write data to excel", GH_ParamAccess.item, false);
+            pManager[6].Optional = true;
+
+
+            var rule = pManager[5] as Param_Integer;
+            rule.AddNamedValue("None", 0);
+            rule.AddNamedValue("Range", 1);
+            rule.AddNamedValue("Sheet", 2);
+        }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+        {
+            pManager.AddTextParameter("Range Address", "R", "The range address", GH_ParamAccess.item);
+        }
+        protected override void SolveInstance(IGH_DataAccess DA)
+        {
+            // 000
+            bool dostream = false;
+            if (!DA.GetData(6, ref dostream)) { return; }
+
+            // 001 Set up variables and get input data
+            string filepath = "";
+            DA.GetData(0, ref filepath);
+
+            string addrss = "A1";
+            DA.GetData(3, ref addrss);
+
+            string wsheet = "";
+            DA.GetData(1, ref wsheet);
+
+            string settings = "";
+            bool applySettings = DA.GetData(4, ref settings);
+
+            List<Attribute> data = new List<Attribute>();
+            if (!DA.GetDataList(2, data)) return;
+
+            int mode = 0;
+            DA.GetData(5, ref mode);
+
+            // 002 Run if stream
+            if (dostream)
+            {
+                Excel instance = new Excel(filepath, wsheet);
+                if (applySettings) instance.SetSettings(settings);
+                if (mode == 2) instance.Clear();
+
+                var result = instance.SetData(data, addrss, mode == 1);
+
+                instance.Save();
+                instance.Close();
+                DA.SetData(0, addrss + ":" + result);
+            }
+        }
+        protected override Bitmap Icon => Resources.LORVELOR_Excel_To_01;
+        public override Guid ComponentGuid => new Guid("1868ba81-ceca-4520-8eb6-f324e31a40f0");
+        #endregion
+    }
+}

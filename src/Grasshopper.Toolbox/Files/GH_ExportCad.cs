@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Parameters;
+using Grasshopper.Kernel.Types;
+
+using Rhino;
+using Rhino.Geometry;
+using Rhino.FileIO;
+
+namespace CORE.Grasshopper
+{
+    public class GH_ExportCad : COREcomponent<GH_ExportCad>
+    {
+        public   GH_ExportCad() : base("Export CAD", "CAD Out", "Export Geometry and Attributes to an Autocad Drawing DXF or DWG file", Constants.ProjectName, "Files") { }
+        public override GH_Exposure Exposure => GH_Exposure.tertiary;
+        
+        protected override void RegisterInputParams(GH_InputParamManager pManager)
+        {
+            pManager.AddGenericParameter("Geometries", "G", $"The geometry to export{Environment.NewLine}(Brep, Curve, Mesh, Point, PointCloud, SubD, Surface)", GH_ParamAccess.list);
+            
+            pManager.AddGenericParameter("Attributes", "A", "The attributes to apply", GH_ParamAccess.list);
+            pManager[1].Optional = true;
+            
+            pManager.AddTextParameter("Directory Path", "D", "The directory path to save the file", GH_ParamAccess.item);
+            pManager[2].Optional = true;
+            
+            pManager.AddTextParameter("File Name", "N", "The new file name", GH_ParamAccess.item);
+            pManager[3].Optional = true;
+            
+            pManager.AddIntegerParameter("Extension", "E", "The cad extension", GH_ParamAccess.item, (int)Constants.CadExtensions.Dwg);
+            pManager[4].Optional = true;
+            
+            pManager.AddIntegerParameter("Units", "U", "The Document Units", GH_ParamAccess.item, (int)Rhino.UnitSystem.Meters);
+            pManager[5].Optional = true;
+
+            pManager.AddBooleanParameter("Save", "S", "If true, the new file will be written or overwritten", GH_ParamAccess.item, false);
+            pManager[6].Optional = true;
+            
+            var products = pManager[4] as Param_Integer ?? throw new ArgumentException("pManager[4]");
+            products.AddNamedValue("DWG", (int)Constants.CadExtensions.Dwg);
+            products.AddNamedValue("DXF", (int)Constants.CadExtensions.Dxf);
+            
+            var units = pManager[5] as Param_Integer ?? throw new ArgumentException("pManager[5]");
+            units.AddNamedValue("0:None"       , (int)Rhino.UnitSystem.None);
+            units.AddNamedValue("1:Microns"    , (int)Rhino.UnitSystem.Microns);
+            units.AddNamedValue("2:Millimeters", (int)Rhino.UnitSystem.Millimeters);
+            units.AddNamedValue("3:Centimeters", (int)Rhino.UnitSystem.Centimeters);
+            units.AddNamedValue("4:Meters"     , (int)Rhino.UnitSystem.Meters);
+            units.AddNamedValue("5:Kilometers" , (int)Rhino.UnitSystem.Kilometers);
+            
+            units.AddNamedValue("6:Microinches", (int)Rhino.UnitSystem.Microinches);
+            units.AddNamedValue("7:Mils"       , (int)Rhino.UnitSystem.Mils);
+            units.AddNamedValue("8:Inches"     , (int)Rhino.UnitSystem.Inches);
+            units.AddNamedValue("9:Feet"       , (int)Rhino.UnitSystem.Feet);
+            units.AddNamedValue("10:Miles"     , (int)Rhino.UnitSystem.Miles);
+            
+            units.AddNamedValue("19:Yards"      , (int)Rhino.UnitSystem.Yards);
+        }
+        protected override void RegisterOutputParams(GH_OutputParamManager pManager)
+        {
+            pManager.AddTextParameter("File path", "P", "The new file path location", GH_ParamAccess.item);
+        }
+
+        protected override void SolveInstance(IGH_DataAccess DA)
+        {
+            var ghGeometries = new List<IGH_Goo>();
+            if (!DA.GetDataList(0, ghGeometries)) return;
+            
+            var ghAttributes = new List<Attribute>();
+            DA.GetDataList(1, ghAttributes);
+
+            string directory = string.Empty;
+            DA.GetData(2, ref directory);
+
+            string fileName = DateTime.UtcNow.ToString("yyyy-dd-M_HH-mm-ss");
+            DA.GetData(3, ref fileName);
+
+            int extension = (int)Constants.CadExtensions.Dwg;
+            DA.GetData(4, ref extension);
+            
+            string ex = ".dwg";
+            if (extension != (int)Constants.CadExtensions.Dwg) ex = ".dxf";
+            
+            int units = (int)Rhino.UnitSystem.Meters;
+            DA.GetData(5, ref units);
+
+            bool save = false;
+            if (!DA.GetData(6, ref save)) return;
+            
+            this.VerifyPath(directory);
+            var filePath = directory + "\\" + fileName + ex;
+
+            if (save)
+            {
+                var doc = ghGeometries.CompileRhDoc(ghAttributes);
+                
+                doc.ModelUnitSystem = (UnitSystem)units;
+                doc.Export(filePath);
+                doc.Dispose();
+                
+                DA.SetData(0, filePath);
+            }
+        }
+        protected override Bitmap Icon => Properties.Resources.LORVELOR_Files_DWG_01;
+        public override Guid ComponentGuid => new Guid("a1027ec2-f8c1-4f61-bcae-39d050f3258c");
+    }
+}
