@@ -103,6 +103,7 @@ namespace CORE.Grasshopper
                 worksheet = workbook.Worksheets.Add();
               }
             }
+            else worksheet = (Worksheet)workbook.Worksheets[num];
           }
           else
           {
@@ -631,6 +632,32 @@ namespace CORE.Grasshopper
           }
         }
       }
+    }
+
+    // After a read, the next change to the contents of this worksheet expires the component, so that it reads again.
+    // One handler per component: a newer read replaces the handler of the last one.
+    static readonly Dictionary<GH_Component, Action> liveHandlers = new Dictionary<GH_Component, Action>();
+
+    public void GoLive(GH_Component component)
+    {
+      Action stop;
+      if (liveHandlers.TryGetValue(component, out stop)) stop();
+
+      Worksheet sheet = worksheet;
+      DocEvents_ChangeEventHandler changed = null;
+      stop = () =>
+      {
+        sheet.Change -= changed;
+        liveHandlers.Remove(component);
+      };
+      changed = (Range target) =>
+      {
+        stop();
+        component.ExpireSolution(true);
+      };
+
+      sheet.Change += changed;
+      liveHandlers[component] = stop;
     }
 
     #endregion

@@ -48,8 +48,8 @@ namespace CORE.Grasshopper
 				attr.ColorSource = ObjectColorSource.ColorFromObject;
 				attr.ObjectColor = attribute.ObjColor;
 			}
-			attr = input.SetLineType(attribute);
-			attr = input.AddMaterial(attribute);
+			if (attribute.HasStrokePattern) { attr.LinetypeIndex = input.SetLineType(attribute).LinetypeIndex; attr.LinetypeSource = ObjectLinetypeSource.LinetypeFromObject; }
+			if (attribute.HasMaterial) attr.RenderMaterial = input.AddMaterial(attribute).RenderMaterial;
 
 			// Update Obj
 			input.Objects.ModifyAttributes(guid, attr, true);

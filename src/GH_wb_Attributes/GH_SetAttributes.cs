@@ -46,7 +46,7 @@ namespace CORE.Grasshopper
             var objref = RhExtensions.UpdateAttributes(Rhino.RhinoDoc.ActiveDoc, _id, attribute);
             var geo = objref.Geometry();
 
-            DA.SetData(0, geo);
+            DA.SetData(0, objref.ObjectId.ToString());
 
 
         }

@@ -101,7 +101,7 @@ namespace CORE.Grasshopper
                 switch (type)
                 {
                     case Types.WShape:
-                        return SteelCatalog.myWTShapesMetric.Values.ToList().Select(o => o.NAME).ToList();
+                        return SteelCatalog.myWShapesMetric.Values.ToList().Select(o => o.NAME).ToList();
                     case Types.HSSPipe:
                         return SteelCatalog.myHSSPipesMetric.Values.ToList().Select(o => o.NAME).ToList();
                     case Types.MShape:
@@ -125,11 +125,11 @@ namespace CORE.Grasshopper
                     case Types.HSSTube:
                         return SteelCatalog.myHSSTubesMetric.Values.ToList().Select(o => o.NAME).ToList();
                     case Types.Pipe:
-                        return SteelCatalog.myHSSPipesMetric.Values.ToList().Select(o => o.NAME).ToList();
+                        return SteelCatalog.myPipesMetric.Values.ToList().Select(o => o.NAME).ToList();
                     case Types.LLShape:
                         return SteelCatalog.myLLShapesMetric.Values.ToList().Select(o => o.NAME).ToList();
                     default:
-                        return SteelCatalog.myWTShapesMetric.Values.ToList().Select(o => o.NAME).ToList();
+                        return SteelCatalog.myWShapesMetric.Values.ToList().Select(o => o.NAME).ToList();
                 }
             }
         }

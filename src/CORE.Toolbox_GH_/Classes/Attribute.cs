@@ -21,6 +21,7 @@ namespace CORE.Grasshopper
             Name = ObjectId.ToString();
 
             // Set defaults
+            PlotWeight = 1;
             SetDefaults();
             
 
@@ -137,7 +138,6 @@ namespace CORE.Grasshopper
         public void SetDefaults()
         {
             // Set plot weight
-            PlotWeight = 1;
 
             // Set dictionary
 
