@@ -216,6 +216,8 @@ namespace Example
         /// <summary>Sets an input's own data from text: items split by ";", branches by "|", geometry forms read.</summary>
         public void Set(string id, string input, string text)
         {
+            // A custom preview's viewport filter (a Like pattern of viewport names), set as Grasshopper's preview settings do.
+            if (input.Trim() == "ViewportFilter" && Get(id) is Grasshopper.Kernel.Components.GH_CustomPreviewComponent preview) { preview.ViewportFilter = text.Trim(); return; }
             var param = Input(id, input);
             if (!((IGH_PersistentParam)param).SetPersistentData(Parse(text)))
                 throw new HostException(id + "." + param.Name + ": cannot read \"" + text.Trim() + "\" as " + param.GetType().Name.Replace("Param_", ""));
@@ -232,19 +234,21 @@ namespace Example
             return tree;
         }
 
-        /// <summary>line(x,y,z x,y,z) polyline(x,y,z ...) circle(x,y,z r) box(x,y,z x,y,z) mesh(x,y,z x,y,z); other text stays text.</summary>
+        /// <summary>line(x,y,z x,y,z) polyline(x,y,z ...) circle(x,y,z r) arc(x,y,z r degrees) surface(x,y,z x,y,z x,y,z) box(x,y,z x,y,z) mesh(x,y,z x,y,z); other text stays text.</summary>
         static IGH_Goo Item(string text)
         {
-            var m = Regex.Match(text, @"^(line|polyline|circle|box|mesh)\s*\((.*)\)$", RegexOptions.IgnoreCase);
+            var m = Regex.Match(text, @"^(line|polyline|circle|arc|surface|box|mesh)\s*\((.*)\)$", RegexOptions.IgnoreCase);
             if (!m.Success) return new GH_String(text);
             var kind = m.Groups[1].Value.ToLowerInvariant();
             var parts = m.Groups[2].Value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             try
             {
                 Point3d P(string xyz) { var c = xyz.Split(',').Select(v => double.Parse(v, inv)).ToArray(); return new Point3d(c[0], c[1], c[2]); }
-                var pts = parts.Take(kind == "circle" ? 1 : parts.Length).Select(P).ToList();
+                var pts = parts.Take(kind == "circle" || kind == "arc" ? 1 : parts.Length).Select(P).ToList();
                 if (kind == "polyline" && pts.Count > 1) return new GH_Curve(new PolylineCurve(pts));
                 if (kind == "circle" && parts.Length == 2) return new GH_Circle(new Circle(pts[0], double.Parse(parts[1], inv)));
+                if (kind == "arc" && parts.Length == 3) return new GH_Arc(new Arc(new Circle(pts[0], double.Parse(parts[1], inv)), new Interval(0, double.Parse(parts[2], inv) * Math.PI / 180)));
+                if (kind == "surface" && pts.Count == 3) return new GH_Surface(new SweepOneRail().PerformSweep(new LineCurve(pts[0], pts[2]), new LineCurve(pts[0], pts[1]))[0]);
                 if (pts.Count == 2 && kind == "line") return new GH_Line(new Line(pts[0], pts[1]));
                 if (pts.Count == 2 && kind == "box") return new GH_Box(new Box(new BoundingBox(pts)));
                 if (pts.Count == 2 && kind == "mesh") return new GH_Mesh(Mesh.CreateFromBox(new BoundingBox(pts), 1, 1, 1));

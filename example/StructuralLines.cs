@@ -101,7 +101,7 @@ namespace Example
                     }
                     Out.WriteLine("  ShapeType=" + menu.ShapeType + " SNameString=" + menu.SNameString + " JustificationIndex=" + menu.JustificationIndex + " UnitType=" + menu.UnitType);
                 }
-                Print("shape menu \"" + menu.Text + "\" shown: " + menu.Visible);
+                Print("shape menu shown: " + menu.Visible);
                 ComboBox Box(string name) => boxes.TryGetValue(name, out ComboBox b) ? b : throw new HostException("the shape menu has no list " + name);
                 if (options.ContainsKey("units")) Box("unitTypeCB").SelectedIndex = Int(options, "units", 0);
                 if (options.TryGetValue("type", out string type))

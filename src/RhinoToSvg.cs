@@ -34,8 +34,10 @@ namespace CORE.Grasshopper
             foreach (var obj in doc.Objects)
             {
                 var att = obj.Attributes;
-                var stroke = att.PlotColorSource == ObjectPlotColorSource.PlotColorFromObject ? att.PlotColor : Color.Black;
-                var weight = att.PlotWeight > 0 ? att.PlotWeight : 1;
+                var layer = doc.Layers[att.LayerIndex];
+                var stroke = att.PlotColorSource == ObjectPlotColorSource.PlotColorFromObject ? att.PlotColor : layer?.PlotColor ?? Color.Black;
+                var plotWeight = att.PlotWeightSource == ObjectPlotWeightSource.PlotWeightFromObject ? att.PlotWeight : layer?.PlotWeight ?? 0;
+                var weight = plotWeight > 0 ? plotWeight : 1;
                 string XY(Point3d p) => Num(p.X - box.Min.X) + " " + Num(box.Max.Y - p.Y);
 
                 if (obj.Geometry is Rhino.Geometry.Point point)

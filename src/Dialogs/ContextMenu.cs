@@ -124,7 +124,7 @@ namespace CORE.Grasshopper
                     return 9;
                 case "MShape":
                     InitializeMShape(resetIndexes);
-                    return 1;
+                    return 6;
                 case "HPShape":
                     InitializeHPShape(resetIndexes);
                     return 11;

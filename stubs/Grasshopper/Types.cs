@@ -145,6 +145,7 @@ namespace Grasshopper.Kernel.Types
     public class GH_Surface : GH_GeometricGoo<Brep> { public GH_Surface() { } public GH_Surface(Brep value) : base(value) { } public override string TypeName => "Surface"; }
     public class GH_Mesh : GH_GeometricGoo<Mesh> { public GH_Mesh() { } public GH_Mesh(Mesh value) : base(value) { } public override string TypeName => "Mesh"; }
     public class GH_SubD : GH_GeometricGoo<SubD> { public GH_SubD() { } public GH_SubD(SubD value) : base(value) { } public override string TypeName => "SubD"; }
+    public class GH_PointCloud : GH_GeometricGoo<PointCloud> { public GH_PointCloud() { } public GH_PointCloud(PointCloud value) : base(value) { } public override string TypeName => "Cloud"; }
 
     /// <summary>A preview shader: a display material, from a colour or a render material.</summary>
     public class GH_Material : GH_Goo<DisplayMaterial>
@@ -219,6 +220,7 @@ namespace Grasshopper.Kernel
                 case Brep b: return new GH_Brep(b);
                 case Mesh m: return new GH_Mesh(m);
                 case SubD d: return new GH_SubD(d);
+                case PointCloud pc: return new GH_PointCloud(pc);
             }
             return null;
         }

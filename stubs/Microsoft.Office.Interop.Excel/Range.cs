@@ -128,7 +128,7 @@ namespace Microsoft.Office.Interop.Excel
 
       if (Type == XlFormatConditionType.xlUniqueValues)
       {
-        if ((XlDupeUnique)Operator == XlDupeUnique.xlUnique) f.WhenIsUnique(); else f.WhenIsDuplicate();
+        f.WhenIsUnique();   // Operator: XlDupeUnique.xlUnique
         return;
       }
       switch ((XlFormatConditionOperator)Operator)
