@@ -98,7 +98,7 @@ namespace CORE.Grasshopper
 
             if (wsCount < num)
             {
-              for (int i = wsCount; i < (num + 1); i++)
+              for (int i = wsCount; i < num; i++)
               {
                 worksheet = workbook.Worksheets.Add();
               }
