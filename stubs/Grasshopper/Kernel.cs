@@ -141,7 +141,12 @@ namespace Grasshopper.Kernel
             Solve();
         }
 
-        public void AddRuntimeMessage(GH_RuntimeMessageLevel level, string text) => messages.Add(new KeyValuePair<GH_RuntimeMessageLevel, string>(level, text));
+        public void AddRuntimeMessage(GH_RuntimeMessageLevel level, string text)
+        {
+            // as in Grasshopper, a message given again (by another iteration) is shown once
+            var message = new KeyValuePair<GH_RuntimeMessageLevel, string>(level, text);
+            if (!messages.Contains(message)) messages.Add(message);
+        }
         public IList<string> RuntimeMessages(GH_RuntimeMessageLevel level) => messages.Where(m => m.Key == level).Select(m => m.Value).ToList();
         public void ClearRuntimeMessages() => messages.Clear();
 
