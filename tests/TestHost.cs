@@ -10,11 +10,8 @@ using Xunit;
 // The canvas, the active Rhino document and the display log are process-wide, as in Rhino: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-namespace System.Runtime.CompilerServices
-{
-    [AttributeUsage(AttributeTargets.Method)]
-    sealed class ModuleInitializerAttribute : Attribute { }
-}
+// xunit builds this framework before it reads any test, so references to the plug-in resolve from the first on.
+[assembly: TestFramework("CORE.Toolbox.Grasshopper.Tests.HostedTestFramework", "CORE.Toolbox.Grasshopper.Tests")]
 
 namespace CORE.Toolbox.Grasshopper.Tests
 {
@@ -22,11 +19,13 @@ namespace CORE.Toolbox.Grasshopper.Tests
     /// Shared by the tests: canvases played through the example's Host, which loads the plug-in (.gha) once per run
     /// as Grasshopper does. References to the plug-in's types resolve to that loaded .gha.
     /// </summary>
+    public class HostedTestFramework : Xunit.Sdk.XunitTestFramework
+    {
+        public HostedTestFramework(Xunit.Abstractions.IMessageSink messageSink) : base(messageSink) => Host.Register();
+    }
+
     public static class TestHost
     {
-        [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void Register() => Host.Register();
-
         /// <summary>A new canvas (with a new active Rhino document) with the lines played and solved.</summary>
         public static Host Canvas(params string[] lines)
         {
