@@ -13,7 +13,6 @@ namespace GH_IO.Serialization
         void SetInt32(string item_name, int item_value);
         void SetString(string item_name, string item_value);
         void SetString(string item_name, int item_index, string item_value);
-        GH_IWriter CreateChunk(string name);
     }
 
     public interface GH_IReader
@@ -21,7 +20,6 @@ namespace GH_IO.Serialization
         bool TryGetInt32(string item_name, ref int value);
         bool TryGetString(string item_name, ref string value);
         bool TryGetString(string item_name, int item_index, ref string value);
-        GH_IReader FindChunk(string name);
     }
 
     public interface GH_ISerializable

@@ -33,7 +33,7 @@ namespace Grasshopper
 namespace Grasshopper.Kernel
 {
     public enum GH_ParamAccess { item, list, tree }
-    [Flags] public enum GH_Exposure { hidden = -1, primary = 2, secondary = 4, tertiary = 8, quarternary = 16, quinary = 32, senary = 64, septenary = 128, obscure = 65536 }
+    [Flags] public enum GH_Exposure { hidden = -1, primary = 2, secondary = 4, tertiary = 8, quarternary = 16, quinary = 32, senary = 64, septenary = 128 }
     public enum GH_RuntimeMessageLevel { Blank = 0, Remark = 1, Warning = 10, Error = 20 }
     public enum GH_LoadingInstruction { Proceed, Abort }
 
@@ -291,7 +291,6 @@ namespace Grasshopper.Kernel
             }
             public int AddTextParameter(string name, string nickname, string description, GH_ParamAccess access, params string[] def) => Add<Param_String>(name, nickname, description, access, def);
             public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Number>(name, nickname, description, access, null);
-            public int AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access, double def) => Add<Param_Number>(name, nickname, description, access, new object[] { def });
             public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Integer>(name, nickname, description, access, null);
             public int AddIntegerParameter(string name, string nickname, string description, GH_ParamAccess access, int def) => Add<Param_Integer>(name, nickname, description, access, new object[] { def });
             public int AddBooleanParameter(string name, string nickname, string description, GH_ParamAccess access) => Add<Param_Boolean>(name, nickname, description, access, null);
@@ -470,9 +469,8 @@ namespace Grasshopper.Kernel
     {
         public GH_PreviewWireArgs(RhinoViewport viewport, DisplayPipeline pipeline, Color colour, int thickness)
         {
-            Viewport = viewport; Pipeline = pipeline; Color = colour; Thickness = thickness;
+            Pipeline = pipeline; Color = colour; Thickness = thickness;
         }
-        public RhinoViewport Viewport { get; }
         public DisplayPipeline Pipeline { get; }
         public Color Color { get; }
         public int Thickness { get; }
@@ -482,12 +480,10 @@ namespace Grasshopper.Kernel
     {
         public GH_PreviewMeshArgs(RhinoViewport viewport, DisplayPipeline pipeline, DisplayMaterial material, MeshingParameters meshing)
         {
-            Viewport = viewport; Pipeline = pipeline; Material = material; MeshingParameters = meshing;
+            Pipeline = pipeline; Material = material;
         }
-        public RhinoViewport Viewport { get; }
         public DisplayPipeline Pipeline { get; }
         public DisplayMaterial Material { get; }
-        public MeshingParameters MeshingParameters { get; }
     }
 
     public interface IGH_PreviewData

@@ -19,7 +19,6 @@ namespace Grasshopper.Kernel
         IList<IGH_Param> Sources { get; }
         IList<IGH_Param> Recipients { get; }
         void AddSource(IGH_Param source);
-        void RemoveAllSources();
         IGH_Structure VolatileData { get; }
         void ClearData();
         void CollectData();
@@ -52,12 +51,6 @@ namespace Grasshopper.Kernel
         {
             Sources.Add(source);
             source.Recipients.Add(this);
-            ExpireSolution(false);
-        }
-        public void RemoveAllSources()
-        {
-            foreach (var s in Sources) s.Recipients.Remove(this);
-            Sources.Clear();
             ExpireSolution(false);
         }
 
@@ -199,8 +192,6 @@ namespace Grasshopper.Kernel.Data
                 if (Indices[i] != other.Indices[i]) return Indices[i].CompareTo(other.Indices[i]);
             return Length.CompareTo(other.Length);
         }
-        public override bool Equals(object obj) => obj is GH_Path p && CompareTo(p) == 0;
-        public override int GetHashCode() => Indices.Aggregate(17, (h, i) => h * 31 + i);
         public override string ToString() => "{" + string.Join(";", Indices) + "}";
     }
 

@@ -144,8 +144,8 @@ namespace Grasshopper.Kernel.Types
     /// <summary>A surface, held as a one-face Brep as in Grasshopper.</summary>
     public class GH_Surface : GH_GeometricGoo<Brep> { public GH_Surface() { } public GH_Surface(Brep value) : base(value) { } public override string TypeName => "Surface"; }
     public class GH_Mesh : GH_GeometricGoo<Mesh> { public GH_Mesh() { } public GH_Mesh(Mesh value) : base(value) { } public override string TypeName => "Mesh"; }
-    public class GH_SubD : GH_GeometricGoo<SubD> { public GH_SubD() { } public GH_SubD(SubD value) : base(value) { } public override string TypeName => "SubD"; }
-    public class GH_PointCloud : GH_GeometricGoo<PointCloud> { public GH_PointCloud() { } public GH_PointCloud(PointCloud value) : base(value) { } public override string TypeName => "Cloud"; }
+    public class GH_SubD : GH_GeometricGoo<SubD> { public GH_SubD(SubD value) : base(value) { } public override string TypeName => "SubD"; }
+    public class GH_PointCloud : GH_GeometricGoo<PointCloud> { public GH_PointCloud(PointCloud value) : base(value) { } public override string TypeName => "Cloud"; }
 
     /// <summary>A preview shader: a display material, from a colour or a render material.</summary>
     public class GH_Material : GH_Goo<DisplayMaterial>
@@ -161,7 +161,6 @@ namespace Grasshopper.Kernel.Types
     /// <summary>Any other object: it casts to what it is.</summary>
     public class GH_ObjectWrapper : GH_Goo<object>
     {
-        public GH_ObjectWrapper() { }
         public GH_ObjectWrapper(object value) : base(value) { }
         public override string TypeName => m_value?.GetType().Name ?? "Null";
         public override string ToString() => m_value?.ToString() ?? "Null";

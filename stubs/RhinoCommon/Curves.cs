@@ -9,7 +9,7 @@ using Rhino.DocObjects;
 
 namespace Rhino.Geometry
 {
-    public abstract class GeometryBase : IDisposable
+    public abstract class GeometryBase
     {
         public abstract ObjectType ObjectType { get; }
         public abstract BoundingBox GetBoundingBox(bool accurate);
@@ -17,10 +17,8 @@ namespace Rhino.Geometry
         /// <summary>A deep copy.</summary>
         public abstract GeometryBase Duplicate();
         public bool Translate(Vector3d translationVector) => Transform(Geometry.Transform.Translation(translationVector));
-        public bool Translate(double x, double y, double z) => Translate(new Vector3d(x, y, z));
         public bool Rotate(double angleRadians, Vector3d rotationAxis, Point3d rotationCenter) =>
             Transform(Geometry.Transform.Rotation(angleRadians, rotationAxis, rotationCenter));
-        public void Dispose() { }
         public override string ToString() => GetType().Name;
     }
 
@@ -74,13 +72,6 @@ namespace Rhino.Geometry
                     box.Union(PointAt(0.5 * (lo + hi)));
                 }
             return box;
-        }
-
-        /// <summary>Length of fine polygons, Richardson-extrapolated (exact for straight pieces).</summary>
-        public double GetLength()
-        {
-            Func<int, double> poly = n => { var p = Sample(n); double l = 0; for (int i = 1; i < p.Count; i++) l += p[i - 1].DistanceTo(p[i]); return l; };
-            return (4 * poly(128) - poly(64)) / 3;
         }
 
         /// <summary>Parameter of the point of the curve nearest to p (sampling, then golden-section refinement).</summary>
@@ -336,7 +327,6 @@ namespace Rhino.Geometry
             return true;
         }
         public bool Append(Arc arc) => Append(new ArcCurve(arc));
-        public bool Append(Line line) => Append(new LineCurve(line));
         public PolyCurve DuplicatePolyCurve() => (PolyCurve)Duplicate();
 
         int Seg(double t)

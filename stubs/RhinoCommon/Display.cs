@@ -21,27 +21,23 @@ namespace Rhino.Display
         public float B { get; set; }
         public float A { get; set; }
         public Color4f(Color color) { R = color.R / 255f; G = color.G / 255f; B = color.B / 255f; A = color.A / 255f; }
-        public Color4f(float red, float green, float blue, float alpha) { R = red; G = green; B = blue; A = alpha; }
         static int C(float v) => (int)Math.Round(Math.Max(0, Math.Min(1, v)) * 255);
         public Color AsSystemColor() => Color.FromArgb(C(A), C(R), C(G), C(B));
     }
 
     public class DisplayMaterial
     {
-        public DisplayMaterial() : this(Color.White) { }
         public DisplayMaterial(Color diffuse) : this(diffuse, 0) { }
         public DisplayMaterial(Color diffuse, double transparency) { Diffuse = diffuse; Transparency = transparency; }
-        /// <summary>From a material: its PBR base colour, opacity and emission when it has them.</summary>
+        /// <summary>From a material: its PBR base colour and opacity when it has them.</summary>
         public DisplayMaterial(Material material)
         {
             var pbr = material.PhysicallyBased;
             Diffuse = pbr != null ? Color.FromArgb(255, pbr.BaseColor.AsSystemColor()) : material.DiffuseColor;
             Transparency = pbr != null ? 1 - pbr.Opacity : material.Transparency;
-            Emission = pbr != null ? Color.FromArgb(255, pbr.Emission.AsSystemColor()) : material.EmissionColor;
             Name = material.Name;
         }
         public Color Diffuse { get; set; }
-        public Color Emission { get; set; } = Color.Black;
         public double Transparency { get; set; }
         public string Name { get; set; } = "";
     }
@@ -65,8 +61,7 @@ namespace Rhino.Display
         /// <summary>Where the draw calls are written, one line each.</summary>
         public static TextWriter Log { get; set; } = Console.Out;
 
-        public DisplayPipeline(RhinoViewport viewport) { Viewport = viewport; }
-        public RhinoViewport Viewport { get; }
+        public DisplayPipeline(RhinoViewport viewport) { }
 
         static string N(double v) => Math.Round(v, 6).ToString(CultureInfo.InvariantCulture);
         static string P(Point3d p) => N(p.X) + "," + N(p.Y) + "," + N(p.Z);

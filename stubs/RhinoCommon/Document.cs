@@ -15,7 +15,7 @@ using Rhino.Geometry;
 
 namespace Rhino
 {
-    public class RhinoDoc : IDisposable
+    public class RhinoDoc
     {
         /// <summary>The open document: set by Create and Open (or directly by the host).</summary>
         public static RhinoDoc ActiveDoc { get; set; }
@@ -33,7 +33,7 @@ namespace Rhino
         internal RhinoDoc(bool withDefaultLayer)
         {
             Objects = new ObjectTable(this);
-            Layers = new LayerTable(this);
+            Layers = new LayerTable();
             Groups = new GroupTable();
             Linetypes = new LinetypeTable();
             RenderMaterials = new RenderMaterialTable();
@@ -82,20 +82,15 @@ namespace Rhino
 namespace Rhino.Collections
 {
     /// <summary>Named values of plain types (string, number, bool, colour, Guid...).</summary>
-    public class ArchivableDictionary : IEnumerable<KeyValuePair<string, object>>
+    public class ArchivableDictionary
     {
         internal readonly Dictionary<string, object> items = new Dictionary<string, object>();
-        public int Count => items.Count;
-        public string[] Keys => items.Keys.ToArray();
         public object this[string key] { get => items[key]; set => items[key] = value; }
         public bool ContainsKey(string key) => items.ContainsKey(key);
-        public bool Remove(string key) => items.Remove(key);
         public void Set(string key, string val) => items[key] = val;
         public void Set(string key, double val) => items[key] = val;
-        public void Set(string key, int val) => items[key] = val;
         public void Set(string key, bool val) => items[key] = val;
         public void Set(string key, Color val) => items[key] = val;
-        public void Set(string key, Guid val) => items[key] = val;
         public bool TryGetValue(string key, out object value) => items.TryGetValue(key, out value);
         bool TryGet<T>(string key, out T value)
         {
@@ -113,8 +108,6 @@ namespace Rhino.Collections
             foreach (var kv in source.items) items[kv.Key] = kv.Value;
             return true;
         }
-        public IEnumerator<KeyValuePair<string, object>> GetEnumerator() => items.GetEnumerator();
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 }
 
@@ -127,7 +120,6 @@ namespace Rhino.DocObjects.Custom
     public class UserDataList : IEnumerable<UserData>
     {
         readonly List<UserData> items = new List<UserData>();
-        public int Count => items.Count;
         public bool Add(UserData userdata) { if (userdata == null || items.Contains(userdata)) return false; items.Add(userdata); return true; }
         public IEnumerator<UserData> GetEnumerator() => items.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -139,17 +131,17 @@ namespace Rhino.DocObjects
     [Flags]
     public enum ObjectType : uint
     {
-        None = 0, Point = 1, PointCloud = 2, Curve = 4, Surface = 8, Brep = 0x10, Mesh = 0x20,
+        Point = 1, PointCloud = 2, Curve = 4, Surface = 8, Brep = 0x10, Mesh = 0x20,
         SubD = 0x40000, Extrusion = 0x40000000, AnyObject = 0xFFFFFFFF
     }
-    public enum ObjectColorSource { ColorFromLayer = 0, ColorFromObject = 1, ColorFromMaterial = 2, ColorFromParent = 3 }
-    public enum ObjectPlotColorSource { PlotColorFromLayer = 0, PlotColorFromObject = 1, PlotColorFromDisplay = 2, PlotColorFromParent = 3 }
-    public enum ObjectPlotWeightSource { PlotWeightFromLayer = 0, PlotWeightFromObject = 1, PlotWeightFromParent = 3 }
-    public enum ObjectLinetypeSource { LinetypeFromLayer = 0, LinetypeFromObject = 1, LinetypeFromParent = 3 }
-    public enum ObjectMaterialSource { MaterialFromLayer = 0, MaterialFromObject = 1, MaterialFromParent = 3 }
-    public enum ObjectMode { Normal = 0, Hidden = 1, Locked = 2, InstanceDefinitionObject = 3 }
-    public enum ObjectDecoration { None = 0, StartArrowhead = 8, EndArrowhead = 16, BothArrowhead = 24 }
-    public enum ActiveSpace { None = 0, ModelSpace = 1, PageSpace = 2 }
+    public enum ObjectColorSource { ColorFromLayer = 0, ColorFromObject = 1 }
+    public enum ObjectPlotColorSource { PlotColorFromLayer = 0, PlotColorFromObject = 1 }
+    public enum ObjectPlotWeightSource { PlotWeightFromLayer = 0, PlotWeightFromObject = 1 }
+    public enum ObjectLinetypeSource { LinetypeFromLayer = 0, LinetypeFromObject = 1 }
+    public enum ObjectMaterialSource { MaterialFromLayer = 0, MaterialFromObject = 1 }
+    public enum ObjectMode { Normal = 0 }
+    public enum ObjectDecoration { None = 0 }
+    public enum ActiveSpace { ModelSpace = 1 }
 
     public class ObjectAttributes
     {
@@ -228,19 +220,16 @@ namespace Rhino.DocObjects
 
     public class RhinoObject
     {
-        internal RhinoDoc doc;
         internal bool selected;
-        internal RhinoObject(RhinoDoc document, GeometryBase geometry, ObjectAttributes attributes)
+        internal RhinoObject(GeometryBase geometry, ObjectAttributes attributes)
         {
-            doc = document; Geometry = geometry; Attributes = attributes;
+            Geometry = geometry; Attributes = attributes;
         }
         public Guid Id => Attributes.ObjectId;
         public GeometryBase Geometry { get; internal set; }
         public ObjectAttributes Attributes { get; set; }
         public ObjectType ObjectType => Geometry.ObjectType;
-        public RhinoDoc Document => doc;
         public bool IsDeleted { get; internal set; }
-        public int IsSelected(bool checkSubObjects) => selected ? 1 : 0;
         /// <summary>Attributes are live here: changes are already in the document.</summary>
         public bool CommitChanges() => !IsDeleted;
 
@@ -249,7 +238,7 @@ namespace Rhino.DocObjects
             rhinoObjects.Where(o => returnAllObjects || o.Geometry is Brep).Select(o => new ObjRef(o)).ToArray();
     }
 
-    public class ObjRef : IDisposable
+    public class ObjRef
     {
         readonly RhinoObject obj;
         internal ObjRef(RhinoObject o) { obj = o; ObjectId = o.Id; }
@@ -257,6 +246,5 @@ namespace Rhino.DocObjects
         public Guid ObjectId { get; }
         public RhinoObject Object() => obj;
         public GeometryBase Geometry() => obj?.Geometry;
-        public void Dispose() { }
     }
 }

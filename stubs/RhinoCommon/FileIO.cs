@@ -44,7 +44,6 @@ namespace Rhino.FileIO
     {
         readonly List<File3dmObject> list;
         internal File3dmObjectTable(IEnumerable<RhinoObject> objects) { list = objects.Select(o => new File3dmObject(o)).ToList(); }
-        public int Count => list.Count;
         public IEnumerator<File3dmObject> GetEnumerator() => list.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }

@@ -11,9 +11,9 @@ namespace Rhino
     public enum UnitSystem
     {
         None = 0, Microns = 1, Millimeters = 2, Centimeters = 3, Meters = 4, Kilometers = 5, Microinches = 6, Mils = 7,
-        Inches = 8, Feet = 9, Miles = 10, CustomUnits = 11, Angstroms = 12, Nanometers = 13, Decimeters = 14, Dekameters = 15,
+        Inches = 8, Feet = 9, Miles = 10, Angstroms = 12, Nanometers = 13, Decimeters = 14, Dekameters = 15,
         Hectometers = 16, Megameters = 17, Gigameters = 18, Yards = 19, PrinterPoints = 20, PrinterPicas = 21,
-        NauticalMiles = 22, AstronomicalUnits = 23, LightYears = 24, Parsecs = 25, Unset = 255
+        Parsecs = 25
     }
 
     public static class RhinoMath
@@ -21,31 +21,6 @@ namespace Rhino
         public const double ZeroTolerance = 2.3283064365386963e-10;
 
         public static double ToRadians(double degrees) => degrees * Math.PI / 180.0;
-
-        // metres per unit; None counts as metres-free (scale 1 between None and anything), as Rhino does
-        static double Metres(UnitSystem u)
-        {
-            switch (u)
-            {
-                case UnitSystem.Angstroms: return 1e-10; case UnitSystem.Nanometers: return 1e-9; case UnitSystem.Microns: return 1e-6;
-                case UnitSystem.Millimeters: return 1e-3; case UnitSystem.Centimeters: return 1e-2; case UnitSystem.Decimeters: return 0.1;
-                case UnitSystem.Meters: return 1; case UnitSystem.Dekameters: return 10; case UnitSystem.Hectometers: return 100;
-                case UnitSystem.Kilometers: return 1e3; case UnitSystem.Megameters: return 1e6; case UnitSystem.Gigameters: return 1e9;
-                case UnitSystem.Microinches: return 0.0254e-6; case UnitSystem.Mils: return 0.0254e-3; case UnitSystem.Inches: return 0.0254;
-                case UnitSystem.Feet: return 0.3048; case UnitSystem.Yards: return 0.9144; case UnitSystem.Miles: return 1609.344;
-                case UnitSystem.PrinterPoints: return 0.0254 / 72; case UnitSystem.PrinterPicas: return 0.0254 / 6;
-                case UnitSystem.NauticalMiles: return 1852; case UnitSystem.AstronomicalUnits: return 1.495978707e11;
-                case UnitSystem.LightYears: return 9.4607304725808e15; case UnitSystem.Parsecs: return 3.08567758e16;
-                default: return 0;
-            }
-        }
-
-        /// <summary>Scale that converts a length in <paramref name="from"/> units into <paramref name="to"/> units.</summary>
-        public static double UnitScale(UnitSystem from, UnitSystem to)
-        {
-            double a = Metres(from), b = Metres(to);
-            return a == 0 || b == 0 ? 1.0 : a / b;
-        }
 
         internal static string F(double v) => v.ToString("R", CultureInfo.InvariantCulture);
         internal static double P(string s) => double.Parse(s, CultureInfo.InvariantCulture);
@@ -61,21 +36,15 @@ namespace Rhino.Geometry
         public double Z { get; set; }
         public Point3d(double x, double y, double z) { X = x; Y = y; Z = z; }
         public Point3d(Point3d p) : this(p.X, p.Y, p.Z) { }
-        public Point3d(Point3f p) : this(p.X, p.Y, p.Z) { }
         public Point3d(Vector3d v) : this(v.X, v.Y, v.Z) { }
         public static Point3d Origin => new Point3d(0, 0, 0);
         public double DistanceTo(Point3d o) => (this - o).Length;
-        public void Transform(Transform xf) { this = xf * this; }
         public static Point3d operator +(Point3d p, Vector3d v) => new Point3d(p.X + v.X, p.Y + v.Y, p.Z + v.Z);
         public static Point3d operator +(Point3d p, Point3d q) => new Point3d(p.X + q.X, p.Y + q.Y, p.Z + q.Z);
-        public static Point3d operator -(Point3d p, Vector3d v) => new Point3d(p.X - v.X, p.Y - v.Y, p.Z - v.Z);
         public static Vector3d operator -(Point3d p, Point3d q) => new Vector3d(p.X - q.X, p.Y - q.Y, p.Z - q.Z);
         public static Point3d operator *(Point3d p, double s) => new Point3d(p.X * s, p.Y * s, p.Z * s);
-        public static Point3d operator *(double s, Point3d p) => p * s;
-        public static Point3d operator /(Point3d p, double s) => new Point3d(p.X / s, p.Y / s, p.Z / s);
         public static bool operator ==(Point3d a, Point3d b) => a.X == b.X && a.Y == b.Y && a.Z == b.Z;
         public static bool operator !=(Point3d a, Point3d b) => !(a == b);
-        public static implicit operator Point3d(Point3f p) => new Point3d(p);
         public override bool Equals(object o) => o is Point3d p && p == this;
         public override int GetHashCode() => X.GetHashCode() ^ (Y.GetHashCode() * 7) ^ (Z.GetHashCode() * 13);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", X, Y, Z);
@@ -86,8 +55,6 @@ namespace Rhino.Geometry
         public float X { get; set; }
         public float Y { get; set; }
         public float Z { get; set; }
-        public Point3f(float x, float y, float z) { X = x; Y = y; Z = z; }
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", X, Y, Z);
     }
 
     public struct Vector3f
@@ -95,7 +62,6 @@ namespace Rhino.Geometry
         public float X { get; set; }
         public float Y { get; set; }
         public float Z { get; set; }
-        public Vector3f(float x, float y, float z) { X = x; Y = y; Z = z; }
     }
 
     public struct Vector3d
@@ -118,7 +84,6 @@ namespace Rhino.Geometry
             return true;
         }
         public bool Reverse() { X = -X; Y = -Y; Z = -Z; return true; }
-        public void Transform(Transform xf) { this = xf * this; }
         public static Vector3d CrossProduct(Vector3d a, Vector3d b) =>
             new Vector3d(a.Y * b.Z - a.Z * b.Y, a.Z * b.X - a.X * b.Z, a.X * b.Y - a.Y * b.X);
         public static double VectorAngle(Vector3d a, Vector3d b)
@@ -153,7 +118,6 @@ namespace Rhino.Geometry
         public static Vector3d operator *(double s, Vector3d a) => a * s;
         public static Vector3d operator /(Vector3d a, double s) => new Vector3d(a.X / s, a.Y / s, a.Z / s);
         public static double operator *(Vector3d a, Vector3d b) => a.X * b.X + a.Y * b.Y + a.Z * b.Z;
-        public static implicit operator Vector3d(Vector3f v) => new Vector3d(v.X, v.Y, v.Z);
         public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0},{1},{2}", X, Y, Z);
     }
 
@@ -162,12 +126,9 @@ namespace Rhino.Geometry
         public double T0 { get; set; }
         public double T1 { get; set; }
         public Interval(double t0, double t1) { T0 = t0; T1 = t1; }
-        public double Min => Math.Min(T0, T1);
-        public double Max => Math.Max(T0, T1);
         public double Length => T1 - T0;
         public double ParameterAt(double normalized) => T0 + normalized * (T1 - T0);
         public double NormalizedParameterAt(double t) => T1 == T0 ? 0 : (t - T0) / (T1 - T0);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "{0},{1}", T0, T1);
     }
 
     public struct Plane
@@ -176,7 +137,6 @@ namespace Rhino.Geometry
         public Vector3d XAxis { get; set; }
         public Vector3d YAxis { get; set; }
         public Vector3d ZAxis { get; set; }
-        public Vector3d Normal => ZAxis;
 
         /// <summary>Plane through origin with the given normal; X axis as openNURBS picks it (ON_Plane::CreateFromNormal).</summary>
         public Plane(Point3d origin, Vector3d normal)
@@ -310,11 +270,6 @@ namespace Rhino.Geometry
             double w = t[3, 0] * p.X + t[3, 1] * p.Y + t[3, 2] * p.Z + t[3, 3];
             return w != 1 && w != 0 ? new Point3d(x / w, y / w, z / w) : new Point3d(x, y, z);
         }
-
-        public static Vector3d operator *(Transform t, Vector3d v) =>
-            new Vector3d(t[0, 0] * v.X + t[0, 1] * v.Y + t[0, 2] * v.Z,
-                         t[1, 0] * v.X + t[1, 1] * v.Y + t[1, 2] * v.Z,
-                         t[2, 0] * v.X + t[2, 1] * v.Y + t[2, 2] * v.Z);
     }
 
     public struct Line
@@ -322,7 +277,6 @@ namespace Rhino.Geometry
         public Point3d From { get; set; }
         public Point3d To { get; set; }
         public Line(Point3d from, Point3d to) { From = from; To = to; }
-        public Line(double x0, double y0, double z0, double x1, double y1, double z1) : this(new Point3d(x0, y0, z0), new Point3d(x1, y1, z1)) { }
         public double Length => From.DistanceTo(To);
         public Vector3d Direction => To - From;
         public Point3d PointAt(double t) => From + (To - From) * t;
@@ -343,9 +297,7 @@ namespace Rhino.Geometry
         public Circle(Plane plane, double radius) { Plane = plane; Radius = radius; }
         public Circle(Point3d center, double radius) : this(new Plane(center, Vector3d.ZAxis), radius) { }
         public Point3d Center => Plane.Origin;
-        public Vector3d Normal => Plane.ZAxis;
         public Point3d PointAt(double t) => Plane.PointAt(Radius * Math.Cos(t), Radius * Math.Sin(t));
-        public BoundingBox BoundingBox => new ArcCurve(this).GetBoundingBox(true);
         public bool Transform(Transform xf)
         {
             var p = Plane; p.Transform(xf);
@@ -363,16 +315,13 @@ namespace Rhino.Geometry
         public Arc(Plane plane, double radius, double angleRadians) : this(plane, radius, new Interval(0, angleRadians)) { }
         internal Arc(Plane plane, double radius, Interval angles) { Plane = plane; Radius = radius; AngleDomain = angles; }
         public Arc(Circle circle, Interval angleIntervalRadians) : this(circle.Plane, circle.Radius, angleIntervalRadians) { }
-        public Point3d Center => Plane.Origin;
         public double StartAngle => AngleDomain.T0;
         public double EndAngle => AngleDomain.T1;
         public double Angle => AngleDomain.Length;
-        public double Length => Math.Abs(Angle * Radius);
         internal bool IsCircle => Math.Abs(Math.Abs(Angle) - 2 * Math.PI) < 1e-12;
         public Point3d StartPoint => PointAt(StartAngle);
         public Point3d EndPoint => PointAt(EndAngle);
         public Point3d PointAt(double t) => Plane.PointAt(Radius * Math.Cos(t), Radius * Math.Sin(t));
-        public BoundingBox BoundingBox => new ArcCurve(this).GetBoundingBox(true);
         /// <summary>As ON_Arc::Reverse: negate the angle interval and flip the plane's Y and Z axes.</summary>
         public void Reverse()
         {
@@ -391,7 +340,6 @@ namespace Rhino.Geometry
         public Plane Plane { get; set; }
         public double Radius1 { get; set; }
         public double Radius2 { get; set; }
-        public Ellipse(Plane plane, double radius1, double radius2) { Plane = plane; Radius1 = radius1; Radius2 = radius2; }
         public NurbsCurve ToNurbsCurve() => NurbsCurve.FromConic(Plane, Radius1, Radius2, 1);
     }
 
@@ -399,7 +347,6 @@ namespace Rhino.Geometry
     {
         public Point3d Center { get; set; }
         public double Radius { get; set; }
-        public Sphere(Point3d center, double radius) { Center = center; Radius = radius; }
     }
 
     public struct Rectangle3d
@@ -407,7 +354,6 @@ namespace Rhino.Geometry
         public Plane Plane { get; set; }
         public Interval X { get; set; }
         public Interval Y { get; set; }
-        public Rectangle3d(Plane plane, Interval x, Interval y) { Plane = plane; X = x; Y = y; }
         internal Point3d Corner(int index) => Plane.PointAt(index == 0 || index == 3 ? X.T0 : X.T1, index < 2 ? Y.T0 : Y.T1);
         public Polyline ToPolyline() => new Polyline(new[] { Corner(0), Corner(1), Corner(2), Corner(3), Corner(0) });
     }
@@ -420,7 +366,6 @@ namespace Rhino.Geometry
         public Interval Z { get; set; }
         public Box(Plane basePlane, Interval xSize, Interval ySize, Interval zSize) { Plane = basePlane; X = xSize; Y = ySize; Z = zSize; }
         public Box(BoundingBox bbox) : this(Plane.WorldXY, new Interval(bbox.Min.X, bbox.Max.X), new Interval(bbox.Min.Y, bbox.Max.Y), new Interval(bbox.Min.Z, bbox.Max.Z)) { }
-        public Point3d Center => Plane.PointAt(0.5 * (X.T0 + X.T1), 0.5 * (Y.T0 + Y.T1), 0.5 * (Z.T0 + Z.T1));
         /// <summary>Bottom corners counter-clockwise, then the top ones.</summary>
         public Point3d[] GetCorners()
         {
@@ -428,13 +373,6 @@ namespace Rhino.Geometry
             return Enumerable.Range(0, 8).Select(i => p.PointAt(i % 4 == 0 || i % 4 == 3 ? x.T0 : x.T1, i % 4 < 2 ? y.T0 : y.T1, i < 4 ? z.T0 : z.T1)).ToArray();
         }
         public BoundingBox BoundingBox => new BoundingBox(GetCorners());
-        public bool Transform(Transform xf)
-        {
-            var p = Plane; var o = p.Origin; p.Transform(xf);
-            double sx = ((xf * (o + Plane.XAxis)) - (xf * o)).Length, sy = ((xf * (o + Plane.YAxis)) - (xf * o)).Length, sz = ((xf * (o + Plane.ZAxis)) - (xf * o)).Length;
-            Plane = p; X = new Interval(X.T0 * sx, X.T1 * sx); Y = new Interval(Y.T0 * sy, Y.T1 * sy); Z = new Interval(Z.T0 * sz, Z.T1 * sz);
-            return true;
-        }
     }
 
     public struct BoundingBox
@@ -462,19 +400,15 @@ namespace Rhino.Geometry
             if (!other.IsValid) return;
             Union(other.Min); Union(other.Max);
         }
-        public Point3d[] GetCorners() => new Box(this).GetCorners();
-        public override string ToString() => Min + " - " + Max;
     }
 
     public class Polyline : List<Point3d>
     {
-        public Polyline() { }
         public Polyline(IEnumerable<Point3d> points) : base(points) { }
     }
 
     public class AreaMassProperties
     {
-        public double Area { get; private set; }
         public Point3d Centroid { get; private set; }
 
         /// <summary>Area and centroid of a closed planar curve (Green's theorem over a fine polygon in the curve's plane).</summary>
@@ -496,7 +430,7 @@ namespace Rhino.Geometry
             double[] s1 = sums(64), s2 = sums(128);
             double a = (4 * s2[0] - s1[0]) / 3, cx = (4 * s2[1] - s1[1]) / 3, cy = (4 * s2[2] - s1[2]) / 3;
             if (Math.Abs(a) < 1e-300) return null;
-            return new AreaMassProperties { Area = Math.Abs(a / 2), Centroid = plane.PointAt(cx / (3 * a), cy / (3 * a)) };
+            return new AreaMassProperties { Centroid = plane.PointAt(cx / (3 * a), cy / (3 * a)) };
         }
     }
 }

@@ -25,7 +25,6 @@ namespace Rhino.Geometry
     {
         internal List<Point3d> pts;
         public PointCloud(IEnumerable<Point3d> points) { pts = points.ToList(); }
-        public int Count => pts.Count;
         public override ObjectType ObjectType => ObjectType.PointCloud;
         public override BoundingBox GetBoundingBox(bool accurate) => new BoundingBox(pts);
         public override bool Transform(Transform xform) { pts = pts.Select(p => xform * p).ToList(); return true; }
@@ -45,23 +44,18 @@ namespace Rhino.Geometry
         public MeshFace(int a, int b, int c, int d) { A = a; B = b; C = c; D = d; }
     }
 
-    public class MeshVertexList : IEnumerable<Point3f>
+    public class MeshVertexList
     {
         internal List<Point3d> v = new List<Point3d>();
         public int Count => v.Count;
-        public Point3f this[int index] => new Point3f((float)v[index].X, (float)v[index].Y, (float)v[index].Z);
         public int Add(double x, double y, double z) { v.Add(new Point3d(x, y, z)); return v.Count - 1; }
         public int Add(Point3d vertex) => Add(vertex.X, vertex.Y, vertex.Z);
-        public IEnumerator<Point3f> GetEnumerator() { for (int i = 0; i < Count; i++) yield return this[i]; }
-        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class MeshFaceList : IEnumerable<MeshFace>
     {
         internal List<MeshFace> f = new List<MeshFace>();
         public int Count => f.Count;
-        public MeshFace this[int index] => f[index];
-        public int AddFace(int a, int b, int c) => AddFace(a, b, c, c);
         public int AddFace(int a, int b, int c, int d) { f.Add(new MeshFace(a, b, c, d)); return f.Count - 1; }
         public IEnumerator<MeshFace> GetEnumerator() => f.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
@@ -149,7 +143,6 @@ namespace Rhino.Geometry
         internal Mesh faces = new Mesh();
         public override ObjectType ObjectType => ObjectType.Brep;
         internal int EdgeCount => edges.Count;
-        public Curve[] DuplicateEdgeCurves() => edges.Select(e => e.DuplicateCurve()).ToArray();
         public override BoundingBox GetBoundingBox(bool accurate)
         {
             var b = faces.GetBoundingBox(accurate);

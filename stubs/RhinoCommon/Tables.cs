@@ -64,7 +64,6 @@ namespace Rhino.DocObjects
         }
         public int SegmentCount => segments.Count;
         public void GetSegment(int index, out double length, out bool isSolid) { length = Math.Abs(segments[index]); isSolid = segments[index] > 0; }
-        public double PatternLength => segments.Sum(Math.Abs);
         public bool CommitChanges() => Index >= 0;
         internal Linetype Copy() => new Linetype { segments = new List<double>(segments), Name = Name, Id = Id };
     }
@@ -92,7 +91,6 @@ namespace Rhino.DocObjects
         public Color DiffuseColor { get; set; } = Color.FromArgb(255, 255, 255);
         public Color EmissionColor { get; set; } = Color.Black;
         public double Transparency { get; set; }
-        public bool IsPhysicallyBased => pbr != null;
         /// <summary>The PBR values (null until ToPhysicallyBased).</summary>
         public PhysicallyBasedMaterial PhysicallyBased => pbr;
         /// <summary>Adds PBR values seeded from the plain ones.</summary>
@@ -108,7 +106,7 @@ namespace Rhino.Render
 {
     public abstract class RenderTexture
     {
-        public enum TextureGeneration { Allow = 0, Disallow = 1, Skip = 2 }
+        public enum TextureGeneration { Allow = 0, Skip = 2 }
     }
 
     public class RenderMaterial
@@ -142,7 +140,7 @@ namespace Rhino.DocObjects.Tables
             if (geometry == null) return Guid.Empty;
             var a = (attributes ?? doc.CreateDefaultAttributes()).Duplicate();
             if (a.ObjectId == Guid.Empty || FindId(a.ObjectId) != null) a.ObjectId = Guid.NewGuid();
-            list.Add(new RhinoObject(doc, geometry.Duplicate(), a));
+            list.Add(new RhinoObject(geometry.Duplicate(), a));
             return a.ObjectId;
         }
 
@@ -172,7 +170,6 @@ namespace Rhino.DocObjects.Tables
             foreach (var id in objectIds) { var o = FindId(id); if (o != null) { o.selected = select; n++; } }
             return n;
         }
-        public bool Select(Guid objectId) => Select(new[] { objectId }, true) == 1;
         public int UnselectAll() { int n = 0; foreach (var o in Live.Where(o => o.selected)) { o.selected = false; n++; } return n; }
 
         public int Delete(IEnumerable<Guid> objectIds, bool quiet)
@@ -181,7 +178,6 @@ namespace Rhino.DocObjects.Tables
             foreach (var id in objectIds.ToList()) { var o = FindId(id); if (o != null) { o.IsDeleted = true; o.selected = false; n++; } }
             return n;
         }
-        public bool Delete(Guid objectId, bool quiet) => Delete(new[] { objectId }, quiet) == 1;
 
         /// <summary>Gives the object a copy of the attributes, keeping its id.</summary>
         public bool ModifyAttributes(Guid objectId, ObjectAttributes newAttributes, bool quiet)
@@ -197,9 +193,8 @@ namespace Rhino.DocObjects.Tables
 
     public class LayerTable : IEnumerable<Layer>
     {
-        readonly RhinoDoc doc;
         internal readonly List<Layer> list = new List<Layer>();
-        internal LayerTable(RhinoDoc document) { doc = document; }
+        internal LayerTable() { }
         public int Count => list.Count;
         public Layer this[int index] => index >= 0 && index < list.Count ? list[index] : null;
         public IEnumerator<Layer> GetEnumerator() => list.GetEnumerator();
@@ -244,7 +239,6 @@ namespace Rhino.DocObjects.Tables
     public class LinetypeTable : IEnumerable<Linetype>
     {
         internal readonly List<Linetype> list = new List<Linetype>();
-        public int Count => list.Count;
         public IEnumerator<Linetype> GetEnumerator() => list.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         /// <summary>Adds a copy; gives its index, or -1 when the name is taken.</summary>
@@ -265,7 +259,6 @@ namespace Rhino.DocObjects.Tables
     public class RenderMaterialTable : IEnumerable<RenderMaterial>
     {
         internal readonly List<RenderMaterial> list = new List<RenderMaterial>();
-        public int Count => list.Count;
         public IEnumerator<RenderMaterial> GetEnumerator() => list.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
         public bool Add(RenderMaterial material)
