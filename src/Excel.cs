@@ -488,7 +488,7 @@ namespace CORE.Grasshopper
       string start = address;
       var addressRC = GetCellLocation(address);
 
-      string end = GetCellAddress(addressRC.Item1 + keysCount - 1, addressRC.Item2 + attCount - 1);
+      string end = GetCellAddress(addressRC.Item1 + keysCount - 2, addressRC.Item2 + attCount - 1);
 
       // Go through the list of data and if the key exists, then add it:
       for (int c = 0; c < keys.Count; c++)

@@ -69,7 +69,7 @@ namespace CORE.Toolbox.Grasshopper.Tests
             var host = TestHost.Canvas("a = Construct Attributes", "a.N = b1;b2", "a.K = Mark;Load", "a.V = B1;12",
                 "b = Construct Attributes", "b.N = b3", "b.K = Mark;Span", "b.V = B3;6", "s = XL Settings", "s.S = true",
                 "w = Write To Excel", "w.Wb = " + path, "w.Ws = Gamma", "w.A = C3", "w.D <- a.A", "w.D <- b.A", "w.O <- s.O", "w._S = true");
-            Assert.Equal(new[] { "C3:F6" }, host.Texts("w.R"));
+            Assert.Equal(new[] { "C3:E6" }, host.Texts("w.R"));
             var ws = Sheet(path, "Gamma");
             Assert.Equal("Mark|Load|Span|B1|12||B1|12||B3||6", string.Join("|", ws.Range("C3:E6").Cells().Select(c => c.Value.ToString())));
             Assert.Equal(12.0, ws.Cell("D4").Value.GetNumber());   // number text is stored as a number, as in Excel
