@@ -60,6 +60,8 @@ namespace CORE.Toolbox.Grasshopper.Tests
 
             TestHost.Canvas("s = XL Settings", "s.S = true", "r = XL In", "r.Wb = " + path, "r.Ws = Delta", "r.O <- s.O", "r._S = true");
             Assert.Contains("Delta", new XLWorkbook(path).Worksheets.Select(w => w.Name));   // a missing sheet is added
+            TestHost.Canvas("s = XL Settings", "s.S = true", "r = XL In", "r.Wb = " + path, "r.Ws = 6", "r.O <- s.O", "r._S = true");
+            Assert.Equal(6, new XLWorkbook(path).Worksheets.Count);   // a missing index adds the sheets up to it
         }
 
         [Fact]

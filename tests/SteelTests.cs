@@ -260,6 +260,8 @@ namespace CORE.Toolbox.Grasshopper.Tests
                 Assert.Equal(12, lists["shapeCB"].Items.Count);
                 lists["shapeCB"].SelectedIndex = 2;
                 Assert.Equal("HSS609.6X304.8X12.7", menu.SNameString);
+                lists["shapeTypeCB"].SelectedItem = "MShape";            // each type its own SteelCatalog.ShapeType
+                Assert.Equal((int)SteelCatalog.ShapeType.MShape, menu.ShapeType);
                 menu.Close();
             }
         }
