@@ -16,8 +16,10 @@ namespace CORE.Grasshopper
 {
 	public static class GhExtensions
 	{
-	public static string Stringify(this string input)
+	public static string Stringify(this string input, bool csv = false)
 	{
+		input = input ?? string.Empty;
+		input = csv ? input.Replace("\"", "\"\"") : input.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n").Replace("\t", "\\t");
 		return "\"" + input + "\"";
 	}
 
@@ -82,7 +84,7 @@ namespace CORE.Grasshopper
 	            if (!attribKeys.Contains(key))
 	            {
 	                attribKeys.Add(key);
-	                attribHeaders.Add(key.Stringify());
+	                attribHeaders.Add(key.Stringify(true));
 	            }
 	        }
 	        attribDicts.Add(attribDict);
@@ -99,7 +101,7 @@ namespace CORE.Grasshopper
 	            {
 	                if (attribDicts[i].ContainsKey(key))
 	                {
-	                    strings.Add(attribDicts[i][key].Stringify());
+	                    strings.Add(attribDicts[i][key].Stringify(true));
 	                }
 	                else
 	                {
@@ -259,11 +261,11 @@ namespace CORE.Grasshopper
 	public static string VerifyPath(this GH_Component input, string folder)
 	{
 		var dir = folder;
-		if (dir == string.Empty)
+		if (dir == string.Empty && input.OnPingDocument().FilePath == null)
 		{
 			dir = @"C:\Users\Public\Documents\";
 		}
-		else if (input.OnPingDocument().FilePath != null)
+		else if (dir == string.Empty)
 		{
 			dir = System.IO.Path.GetDirectoryName(input.OnPingDocument().FilePath) + @"\";
 		}

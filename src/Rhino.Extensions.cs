@@ -133,7 +133,7 @@ namespace CORE.Grasshopper
 		{
 			// This is a layer clean to maintain how previous Urbdata behaved
 			if (attribute.HasLayerDisplayColor) doc.Layers[index].Color = attribute.LayerDisplayColor;
-			if (attribute.HasLayerIsVisible) doc.Layers[index].Color = attribute.LayerDisplayColor;
+			if (attribute.HasLayerIsVisible) doc.Layers[index].IsVisible = attribute.LayerVisible;
 			if (attribute.HasLayerIsLocked) doc.Layers[index].IsLocked = attribute.LayerLocked;
 			if (attribute.HasLayerPlotColor) doc.Layers[index].PlotColor = attribute.LayerPlotColor;
 			if (attribute.HasLayerPlotWeight) doc.Layers[index].PlotWeight = attribute.LayerPlotWeight;

@@ -54,7 +54,7 @@ namespace CORE.Grasshopper
                     if (curve.IsClosed && att.UserDictionary.TryGetValue("CORE-FillColor", out object value) && value is Color color) fill = color;
 
                     var dash = "";
-                    var linetype = att.LinetypeSource == ObjectLinetypeSource.LinetypeFromObject ? doc.Linetypes.FindIndex(att.LinetypeIndex) : null;
+                    var linetype = att.LinetypeSource == ObjectLinetypeSource.LinetypeFromObject ? doc.Linetypes.FindIndex(att.LinetypeIndex) : layer != null ? doc.Linetypes.FindIndex(layer.LinetypeIndex) : null;
                     if (linetype != null && linetype.SegmentCount > 0)
                     {
                         var lengths = new List<string>();

@@ -90,7 +90,9 @@ namespace CORE.Toolbox.Grasshopper.Tests
                 "j = Save Attributes", "j.A <- a.A", "j.A <- b.A", "j.D = " + dir, "j.N = attrs", "j.F = JSON", "j.S = true",
                 "c = Save Attr", "c.A <- a.A", "c.A <- b.A", "c.D = " + dir, "c.N = attrs", "c.F = 1", "c.S = true",
                 "n = Save Attr", "n.A <- a.A", "n.D = " + dir, "n.N = skipped", "n.S = false",
-                "x = Save Attr", "x.A <- a.A", "x.D = " + dir + "/missing", "x.N = attrs", "x.S = true");
+                "x = Save Attr", "x.A <- a.A", "x.D = " + dir + "/missing", "x.N = attrs", "x.S = true",
+                "q = Attributes", "q.N = 6\" pipe", "q.K = path", "q.V = C:\\temp", "e = Save Attr", "e.A <- q.A", "e.D = " + dir, "e.N = quoted", "e.S = true",
+                "v = Save Attr", "v.A <- q.A", "v.D = " + dir, "v.N = quoted", "v.F = 1", "v.S = true");
             var ids = host.Items("a.A").Concat(host.Items("b.A")).Select(g => ((CoreAttribute)g.ScriptVariable()).ObjectId.ToString()).ToList();
             Assert.Equal(new[] { dir + "\\attrs.json" }, host.Texts("j.P"));
             Assert.Equal(new[] { dir + "\\attrs.csv" }, host.Texts("c.P"));
@@ -102,9 +104,17 @@ namespace CORE.Toolbox.Grasshopper.Tests
             Assert.Equal(new[] { "\"id\",\"name\",\"type\",\"floor\",\"colour\"", $"\"{ids[0]}\",\"wall\",\"concrete\",\"2\",",
                 $"\"{ids[1]}\",\"slab\",\"concrete\",\"2\",", $"\"{ids[2]}\",\"roof\",\"timber\",,\"red\"" }, File.ReadAllLines(Path.Combine(dir, "attrs.csv")));
 
+            // quotes and backslashes escaped: JSON with a backslash, CSV by doubling the quote
+            var q = ((CoreAttribute)host.Items("q.A")[0].ScriptVariable()).ObjectId;
+            Assert.Equal(new[] { "\t\t\"name\":\"6\\\" pipe\",", "\t\t\"path\": \"C:\\\\temp\"" }, File.ReadAllLines(Path.Combine(dir, "quoted.json")).Skip(3).Take(2));
+            Assert.Equal($"\"{q}\",\"6\"\" pipe\",\"C:\\temp\"", File.ReadAllLines(Path.Combine(dir, "quoted.csv"))[1]);
+
             Assert.Empty(host.Items("n.P"));
-            Assert.Equal(new[] { "attrs.csv", "attrs.json" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f));
+            Assert.Equal(new[] { "attrs.csv", "attrs.json", "quoted.csv", "quoted.json" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f));
             Assert.Empty(host.Items("x.P"));
+            Assert.Contains("The provided folder path does not exist. Please verify this is a valid path.", host.Messages("x", GH_RuntimeMessageLevel.Error));
+            host.Document.FilePath = Path.Combine(dir, "canvas.gh");            // a saved canvas: the missing folder is still the one checked
+            host.Get("x").ExpireSolution(true);
             Assert.Contains("The provided folder path does not exist. Please verify this is a valid path.", host.Messages("x", GH_RuntimeMessageLevel.Error));
         }
 
@@ -139,14 +149,20 @@ namespace CORE.Toolbox.Grasshopper.Tests
             Assert.All(objects, o => Assert.Equal((0, ObjectLinetypeSource.LinetypeFromObject, doc.RenderMaterials.Single()), (o.Attributes.LinetypeIndex, o.Attributes.LinetypeSource, o.Attributes.RenderMaterial)));
             Assert.All(objects.Take(8), o => Assert.Equal((3, "0;1", "wall", 2.0), (o.Attributes.LayerIndex, string.Join(";", o.Attributes.GetGroupList()), o.Attributes.GetUserString("type"), o.Attributes.PlotWeight)));
             Assert.Equal((4, "1"), (objects[8].Attributes.LayerIndex, string.Join(";", objects[8].Attributes.GetGroupList())));
+
+            // a new layer takes the attribute's layer visibility
+            var hidden = new CoreAttribute { LayerName = "Site::Hidden", LayerVisible = false };
+            CORE.Grasshopper.RhExtensions.SetLayer(doc, hidden);
+            Assert.Equal(("Site::Hidden", false), (doc.Layers[hidden.LayerIndex].FullPath, doc.Layers[hidden.LayerIndex].IsVisible));
         }
 
         [Fact]
         public void SetAttributesUpdatesAnObjectAndGetAttributesReadsItBack()
         {
             var (file, ids) = Baked();
-            var host = TestHost.Canvas("open " + file, "a = Attributes", "a.N = point A;box B", "a.L = Archive", "a.C = 0,128,0", "a.K = status", "a.V = checked",
-                "g = Set Graphics", "g.*A <- a.A", "g.S = 0,0,255", "g.W = 4", "g.P = 5;2", "m = Set Material", "m.*A <- g.A", "m.D = 10,20,30",
+            var host = TestHost.Canvas("open " + file, "a = Attributes", "a.N = point A;box B", "a.L = Archive", "a.K = status", "a.V = checked",
+                "u = Attributes", "u.*A <- a.A", "u.C = 0,128,0",                  // an update without a Name keeps the name
+                "g = Set Graphics", "g.*A <- u.A", "g.S = 0,0,255", "g.W = 4", "g.P = 5;2", "m = Set Material", "m.*A <- g.A", "m.D = 10,20,30",
                 "s = Set Attributes", "s.G = " + ids[0] + ";" + ids[1], "s.A <- m.A", "solve", "save " + file,
                 "open " + file, "r = Get Attributes", "r.G <- s.G", "d = DeAttr", "d.A <- r.A");
             Assert.Equal(ids.Take(2), host.Texts("s.G"));

@@ -108,6 +108,14 @@ namespace CORE.Toolbox.Grasshopper.Tests
             Assert.EndsWith("Z\" stroke=\"rgb(0,0,0)\" stroke-width=\"1\" fill=\"rgb(255,255,0)\" />", svg[4].Trim());
             Assert.Equal("<circle cx=\"2\" cy=\"2\" r=\"1\" fill=\"rgb(0,0,0)\" />", svg[5].Trim());
 
+            // a curve whose linetype comes from its layer is dashed by the layer's linetype
+            var doc = RhinoDoc.CreateHeadless(null);
+            var dashed = new Linetype();
+            dashed.SetSegments(new[] { 3.0, -1.0 });
+            doc.Layers[0].LinetypeIndex = doc.Linetypes.Add(dashed);
+            doc.Objects.AddLine(new Line(new Point3d(0, 0, 0), new Point3d(4, 0, 0)), doc.CreateDefaultAttributes());
+            Assert.Contains("stroke-dasharray=\"3 1\"", CORE.Grasshopper.RhinoToSvg.ToSvg(doc));
+
             foreach (var (units, unit) in new[] { ("0:Pixels", "\""), ("8:Inches", "in\""), ("21:Picas", "pc\"") })
             {
                 host.Do("e.U = " + units);

@@ -1,5 +1,6 @@
 using System.Linq;
 using Example;
+using Grasshopper;
 using Grasshopper.Kernel;
 using Rhino;
 using Rhino.Geometry;
@@ -70,6 +71,13 @@ namespace CORE.Toolbox.Grasshopper.Tests
                 "DrawBrepShaded material=200,50,50,255 transparency=0 box=0,0,0..1,1,1" }, Draw(host, "a"));
             Assert.Equal("DrawBrepShaded material=0,128,255,255 transparency=0.5 name=TTT-D16744448_E0_O0.5_R0.1_M0.5 box=0,0,0..1,1,1", Draw(host, "b")[1]);
             Assert.Equal("DrawMeshShaded material=211,211,211,255 transparency=0 faces=6 box=0,0,0..1,1,1", Draw(host, "c")[1]);
+
+            // mesh edges off: the mesh is still shaded, only its wires go; an expired preview still draws
+            CentralSettings.PreviewMeshEdges = false;
+            try { Assert.Equal(new[] { "DrawMeshShaded material=211,211,211,255 transparency=0 faces=6 box=0,0,0..1,1,1" }, Draw(host, "c")); }
+            finally { CentralSettings.PreviewMeshEdges = true; }
+            ((GH_Component)host.Get("a")).ExpirePreview(true);
+            Assert.Equal(2, Draw(host, "a").Length);
         }
 
         [Fact]
@@ -97,13 +105,17 @@ namespace CORE.Toolbox.Grasshopper.Tests
             host.Do("p = Line Prev");
             host.Do("p.G = " + ids[1]);                                       // referenced by a component's input
             host.Do("d = Safe Delete");
-            host.Do("d.D = true");
             host.Do("solve");
-            Assert.Equal(4, doc.Objects.Count);                               // a solution without the menu deletes nothing
+            Assert.Equal(4, doc.Objects.Count);                               // a solution without the menu or the Delete input deletes nothing
 
             host.Do("menu d Delete");
             Assert.Equal(new[] { ids[0], ids[1], ids[3] }, doc.Objects.Select(o => o.Id));
             Assert.Contains("clicked d \"Delete\"", host.Printed());
+
+            host.Do("select " + ids[3]);                                     // the Delete input true does the same
+            host.Do("d.D = true");
+            host.Do("solve");
+            Assert.Equal(new[] { ids[0], ids[1] }, doc.Objects.Select(o => o.Id));
         }
     }
 }

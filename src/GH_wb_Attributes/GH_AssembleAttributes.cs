@@ -58,8 +58,10 @@ namespace CORE.Grasshopper
 
             bool hasName = DA.GetData(1, ref name);
             if (hasName)
+            {
                 attribute.Name = name;
                 attribute.HasName = hasName;
+            }
             System.Drawing.Color color = System.Drawing.Color.Black;
             if (DA.GetData(2, ref color))
                 attribute.ObjColor = color;

@@ -27,6 +27,8 @@ namespace Rhino.DocObjects
         public double PlotWeight { get; set; }
         public bool IsLocked { get; set; }
         public bool IsVisible { get; set; } = true;
+        /// <summary>-1: continuous.</summary>
+        public int LinetypeIndex { get; set; } = -1;
         public RenderMaterial RenderMaterial { get; set; }
         /// <summary>Names from the root down, joined by "::" (built from ParentLayerId).</summary>
         public string FullPath

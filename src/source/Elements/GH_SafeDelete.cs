@@ -84,6 +84,12 @@ namespace CORE.Grasshopper
             List<Guid> refGUIDs = new List<Guid>();
             List<Guid> foundGUIDs = new List<Guid>();
             List<Guid> idDeleteList = new List<Guid>();
+            bool delete = false;
+            if (DA.GetData(0, ref delete) && delete)
+            {
+                run = true;
+                doDelete = true;
+            }
             // LOOP THROUGH SELECTED RHINO OBJECTS
             Rhino.RhinoDoc myDoc = null;
             if (run)

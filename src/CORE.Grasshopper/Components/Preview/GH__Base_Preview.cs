@@ -219,21 +219,15 @@ namespace CORE.Grasshopper
           var defaultArgs = new GH_PreviewMeshArgs(args.Viewport, args.Display, args.ShadeMaterial_Selected, args.MeshingParameters);
           _preview3dItems.ForEach((item) =>
           {
-            if (!(item.Geometry is GH_Mesh) || CentralSettings.PreviewMeshEdges)
-            {
-              item.Geometry.DrawViewportMeshes(defaultArgs);
-            }
+            item.Geometry.DrawViewportMeshes(defaultArgs);
           });
         }
         else
         {
           _preview3dItems.ForEach((item) =>
           {
-            if (!(item.Geometry is GH_Mesh) || CentralSettings.PreviewMeshEdges)
-            {
-              var preArgs = new GH_PreviewMeshArgs(args.Viewport, args.Display, item.Shader, args.MeshingParameters);
-              item.Geometry.DrawViewportMeshes(preArgs);
-            }
+            var preArgs = new GH_PreviewMeshArgs(args.Viewport, args.Display, item.Shader, args.MeshingParameters);
+            item.Geometry.DrawViewportMeshes(preArgs);
           });
         }
       }
@@ -244,21 +238,15 @@ namespace CORE.Grasshopper
           var defaultArgs = new GH_PreviewMeshArgs(args.Viewport, args.Display, args.ShadeMaterial_Selected, args.MeshingParameters);
           _preview2dItems.ForEach((item) =>
           {
-            if (!(item.PreviewItem.Geometry is GH_Mesh) || CentralSettings.PreviewMeshEdges)
-            {
-              item.PreviewItem.Geometry.DrawViewportMeshes(defaultArgs);
-            }
+            item.PreviewItem.Geometry.DrawViewportMeshes(defaultArgs);
           });
         }
         else
         {
           _preview2dItems.ForEach((item) =>
           {
-            if (!(item.PreviewItem.Geometry is GH_Mesh) || CentralSettings.PreviewMeshEdges)
-            {
-              var preArgs = new GH_PreviewMeshArgs(args.Viewport, args.Display, item.PreviewItem.Shader, args.MeshingParameters);
-              item.PreviewItem.Geometry.DrawViewportMeshes(preArgs);
-            }
+            var preArgs = new GH_PreviewMeshArgs(args.Viewport, args.Display, item.PreviewItem.Shader, args.MeshingParameters);
+            item.PreviewItem.Geometry.DrawViewportMeshes(preArgs);
           });
         }
       }
@@ -295,7 +283,6 @@ namespace CORE.Grasshopper
     public override void ExpirePreview(bool redraw)
     {
       base.ExpirePreview(redraw);
-      Hidden = redraw;
     }
 
     public override void AppendRenderGeometry(GH_RenderArgs args)
