@@ -278,14 +278,14 @@ namespace CORE.Grasshopper
       int cc = r.FormatConditions.Count;
 
       r.FormatConditions[cc].ColorScaleCriteria[1].Type = XlConditionValueTypes.xlConditionValueLowestValue;
-      r.FormatConditions[cc].ColorScaleCriteria[1].FormatColor.Color = colorStart;
+      r.FormatConditions[cc].ColorScaleCriteria[1].FormatColor.Color = System.Drawing.ColorTranslator.ToOle(colorStart);
 
       r.FormatConditions[cc].ColorScaleCriteria[2].Type = XlConditionValueTypes.xlConditionValuePercentile;
       r.FormatConditions[cc].ColorScaleCriteria[2].Value = 50;
-      r.FormatConditions[cc].ColorScaleCriteria[2].FormatColor.Color = colorMid;
+      r.FormatConditions[cc].ColorScaleCriteria[2].FormatColor.Color = System.Drawing.ColorTranslator.ToOle(colorMid);
 
       r.FormatConditions[cc].ColorScaleCriteria[3].Type = XlConditionValueTypes.xlConditionValueHighestValue;
-      r.FormatConditions[cc].ColorScaleCriteria[3].FormatColor.Color = colorEnd;
+      r.FormatConditions[cc].ColorScaleCriteria[3].FormatColor.Color = System.Drawing.ColorTranslator.ToOle(colorEnd);
 
       return range;
     }
@@ -299,10 +299,10 @@ namespace CORE.Grasshopper
       int cc = r.FormatConditions.Count;
 
       r.FormatConditions[cc].ColorScaleCriteria[1].Type = XlConditionValueTypes.xlConditionValueLowestValue;
-      r.FormatConditions[cc].ColorScaleCriteria[1].FormatColor.Color = colorStart;
+      r.FormatConditions[cc].ColorScaleCriteria[1].FormatColor.Color = System.Drawing.ColorTranslator.ToOle(colorStart);
 
       r.FormatConditions[cc].ColorScaleCriteria[2].Type = XlConditionValueTypes.xlConditionValueHighestValue;
-      r.FormatConditions[cc].ColorScaleCriteria[2].FormatColor.Color = colorEnd;
+      r.FormatConditions[cc].ColorScaleCriteria[2].FormatColor.Color = System.Drawing.ColorTranslator.ToOle(colorEnd);
 
       return range;
     }
@@ -352,7 +352,7 @@ namespace CORE.Grasshopper
 
       if (can)
       {
-        r.FormatConditions[r.FormatConditions.Count].Interior.Color = color;
+        r.FormatConditions[r.FormatConditions.Count].Interior.Color = System.Drawing.ColorTranslator.ToOle(color);
       }
 
       return range;
@@ -374,7 +374,12 @@ namespace CORE.Grasshopper
       var intRange = GetRangeArrays(range);
 
       // Read the data:
-      Array temp = (Array)r.Value2;
+      Array temp = r.Value2 as Array;
+      if (temp == null && r.Value2 != null) // one cell gives its value, not an array
+      {
+        temp = Array.CreateInstance(typeof(object), new[] { 1, 1 }, new[] { 1, 1 });
+        temp.SetValue(r.Value2, 1, 1);
+      }
 
       if (temp != null)
       {
@@ -409,7 +414,12 @@ namespace CORE.Grasshopper
       var intRange = GetRangeArrays(range);
       
       // Read the data:
-      Array temp = (Array)r.Value2;
+      Array temp = r.Value2 as Array;
+      if (temp == null && r.Value2 != null) // one cell gives its value, not an array
+      {
+        temp = Array.CreateInstance(typeof(object), new[] { 1, 1 }, new[] { 1, 1 });
+        temp.SetValue(r.Value2, 1, 1);
+      }
 
       if (temp != null)
       {
@@ -544,10 +554,10 @@ namespace CORE.Grasshopper
       int widthColumn = worksheet.UsedRange.Columns.Count;
       int heightRow = worksheet.UsedRange.Rows.Count;
 
-      string start = worksheet.Cells.Address[startColumn, startRow, XlReferenceStyle.xlA1, Type.Missing, Type.Missing];
+      string start = worksheet.Cells[startRow, startColumn].Address[Type.Missing, Type.Missing, XlReferenceStyle.xlA1, Type.Missing, Type.Missing];
       string end = start;
 
-      if (widthColumn > 0 & heightRow > 0) end = worksheet.Cells.Address[startColumn, startRow, XlReferenceStyle.xlA1, Type.Missing, Type.Missing];
+      if (widthColumn > 0 & heightRow > 0) end = worksheet.Cells[startRow + heightRow - 1, startColumn + widthColumn - 1].Address[Type.Missing, Type.Missing, XlReferenceStyle.xlA1, Type.Missing, Type.Missing];
 
       return new Tuple<string, string>(start, end);
     }

@@ -3,6 +3,9 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ClosedXML.Excel;
+using Grasshopper.Kernel;
+using Grasshopper.Kernel.Data;
+using Grasshopper.Kernel.Types;
 using Xunit;
 
 namespace CORE.Toolbox.Grasshopper.Tests
@@ -56,6 +59,7 @@ namespace CORE.Toolbox.Grasshopper.Tests
             Assert.Equal(new[] { "Name", "Load", "Span", "B1", "12.5", "6", "B2", "30", "8", "B3", "7", "" }, host.Texts("r.D"));
 
             Assert.Equal(host.Texts("r.D"), TestHost.Canvas("r = XL In", "r.Wb = " + path, "r.Ws = Beta", "r._S = true").Texts("r.D"));   // used range
+            Assert.Equal(new[] { "alpha" }, TestHost.Canvas("r = XL In", "r.Wb = " + path, "r.Ws = Alpha", "r._S = true").Texts("r.D"));   // one cell
             Assert.Empty(TestHost.Canvas(read.Take(3).Concat(new[] { "r.Ws = Beta" }).ToArray()).Items("r.D"));                      // Stream false
 
             TestHost.Canvas("s = XL Settings", "s.S = true", "r = XL In", "r.Wb = " + path, "r.Ws = Delta", "r.O <- s.O", "r._S = true");
@@ -93,6 +97,15 @@ namespace CORE.Toolbox.Grasshopper.Tests
             TestHost.Canvas("r = XL In", "r.Wb = " + path, "r.Ws = Beta", "r._S = true", "s = XL Settings", "s.S = true",
                 "w = XL Out*", "w.Wb = " + copy, "w.Ws = Alpha", "w.A = C2", "w.D <- r.D", "w.O <- s.O", "w._S = true");
             Assert.Equal("Mark Load B7 5", string.Join(" ", Sheet(copy, "Alpha").Range("C2:D3").Cells().Select(c => c.Value.ToString())));
+
+            // rows under {1;0} and {1;1}: the first run writes that group
+            host = TestHost.Canvas("s = XL Settings", "s.S = true", "w = XL Out*", "w.Wb = " + copy, "w.Ws = Gamma", "w.O <- s.O", "w._S = true");
+            var tree = new GH_Structure<IGH_Goo>();
+            tree.AppendRange(new[] { new GH_String("Mark"), new GH_String("Load") }, new GH_Path(1, 0));
+            tree.AppendRange(new[] { new GH_String("B8"), new GH_String("9") }, new GH_Path(1, 1));
+            ((IGH_PersistentParam)host.Input("w", "D")).SetPersistentData(tree);
+            host.Get("w").ExpireSolution(true);
+            Assert.Equal("Mark Load B8 9", string.Join(" ", Sheet(copy, "Gamma").Range("A1:B2").Cells().Select(c => c.Value.ToString())));
         }
 
         [Fact]

@@ -184,13 +184,14 @@ namespace Microsoft.Office.Interop.Excel
   {
     readonly Action<XLColor> set;
     internal FormatColor(Action<XLColor> set) { this.set = set; }
-    public object Color { set { set(XLColor.FromColor((System.Drawing.Color)value)); } }
+    // an OLE colour number (0x00BBGGRR), as Excel takes it; other values fail as COM fails them
+    public object Color { set { set(XLColor.FromColor(System.Drawing.ColorTranslator.FromOle(Convert.ToInt32(value)))); } }
   }
 
   public class Interior
   {
     readonly IXLConditionalFormat f;
     internal Interior(IXLConditionalFormat f) { this.f = f; }
-    public object Color { set { f.Style.Fill.BackgroundColor = XLColor.FromColor((System.Drawing.Color)value); } }
+    public object Color { set { f.Style.Fill.BackgroundColor = XLColor.FromColor(System.Drawing.ColorTranslator.FromOle(Convert.ToInt32(value))); } }
   }
 }

@@ -102,10 +102,12 @@ namespace CORE.Grasshopper
                 i++;
             }
 
+            if (groups[0].Count == 0 && groups.Count > 1) groups.Remove(0); // no branch for the first run's key 0
+
             int j = RunCount - 1;
             if (j > groups.Keys.Count - 1) j = groups.Keys.Count - 1;
 
-            foreach (var item in groups[j])
+            foreach (var item in groups[groups.Keys.OrderBy(k => k).ElementAt(j)])
             {
                 texts.Add(item);
             }
