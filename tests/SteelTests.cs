@@ -76,7 +76,7 @@ namespace CORE.Toolbox.Grasshopper.Tests
                 SteelCatalog.myWShapes.Clear();
                 SteelCatalog.myWShapesMetric.Clear();
                 SteelCatalog.SteelCatalogInitialized = false;
-                new SteelCatalogLoad().PriorityLoad();
+                new Init_SteelCatalog();
                 Assert.Equal("fr-FR", Thread.CurrentThread.CurrentCulture.Name);
             }
             finally { Thread.CurrentThread.CurrentCulture = culture; }
@@ -199,6 +199,8 @@ namespace CORE.Toolbox.Grasshopper.Tests
             var aligned = Sweep("W44X335", alignPlane: new GH_Plane(new Plane(Point3d.Origin, Vector3d.YAxis, Vector3d.ZAxis)));
             Assert.Equal(new double[] { 44, 15.9, 0 }, Spans(Box(aligned.curves)).Select(v => Math.Round(v, 4)));
             Near(100, Box(aligned.breps).Max.Z - Box(aligned.breps).Min.Z);
+            var parallel = Box(Sweep("W44X335", alignPlane: new GH_Plane(Plane.WorldXY)).curves);   // parallel to the start plane: left as it is
+            Near(0, upright.Min.DistanceTo(parallel.Min)); Near(0, upright.Max.DistanceTo(parallel.Max));
 
             // a closed planar curve instead of a name is centred on its area centroid; an unknown name gives nothing
             var l = new PolylineCurve(new[] { new Point3d(0, 0, 5), new Point3d(6, 0, 5), new Point3d(6, 2, 5), new Point3d(2, 2, 5), new Point3d(2, 6, 5), new Point3d(0, 6, 5), new Point3d(0, 0, 5) });
@@ -262,6 +264,10 @@ namespace CORE.Toolbox.Grasshopper.Tests
                 Assert.Equal("HSS609.6X304.8X12.7", menu.SNameString);
                 lists["shapeTypeCB"].SelectedItem = "MShape";            // each type its own SteelCatalog.ShapeType
                 Assert.Equal((int)SteelCatalog.ShapeType.MShape, menu.ShapeType);
+
+                menu.Reset(0, 191, 4, 0);                                 // the dialog reused: its four lists anew
+                Assert.Equal(new[] { "unitTypeCB", "shapeTypeCB", "shapeCB", "justificationCB" }, menu.Controls.OfType<ComboBox>().Select(c => c.Name));
+                Assert.Equal(menu.Controls.Count, menu.Controls.OfType<ComboBox>().Count());
                 menu.Close();
             }
         }

@@ -35,6 +35,7 @@ namespace CORE.Grasshopper
 
         public void Reset(int shapeTypeIndex, int sectionNameIndex, int justificationIndex, int unitTypeIndex)
         {
+            while (Controls.Count > 0) Controls[0].Dispose(); // the combo boxes are made anew below
             UnitTypeIndex = unitTypeIndex;
             ShapeTypeIndex = shapeTypeIndex;
             SNameIndex = sectionNameIndex;

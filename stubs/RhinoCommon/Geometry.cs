@@ -89,7 +89,7 @@ namespace Rhino.Geometry
         public static double VectorAngle(Vector3d a, Vector3d b)
         {
             double la = a.Length, lb = b.Length;
-            if (la == 0 || lb == 0) return 0;
+            if (la == 0 || lb == 0) return -1.23432101234321e+308; // RhinoMath.UnsetValue, as Rhino gives for a zero vector
             return Math.Acos(Math.Max(-1, Math.Min(1, (a * b) / (la * lb))));
         }
         internal Vector3d Unit() { var v = this; v.Unitize(); return v; }

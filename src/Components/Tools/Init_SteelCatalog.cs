@@ -1,5 +1,7 @@
 using CORE.Grasshopper.Properties;
 using System;
+using System.Globalization;
+using System.Threading;
 
 namespace CORE.Grasshopper
 {
@@ -7,20 +9,30 @@ namespace CORE.Grasshopper
     {
         public Init_SteelCatalog ()
         {
-            InitWShapes ();
-            InitWTShapes ();
-            InitSTShapes ();
-            InitSShapes ();
-            InitPipes ();
-            InitMTShapes ();
-            InitMShapes ();
-            InitMCChannels ();
-            InitLLShapes ();
-            InitHSSPipes ();
-            InitHSSTubes ();
-            InitHPShapes ();
-            InitCChannels ();
-            InitAngles ();
+            // the tables are written invariantly and Convert.ToDouble follows the current culture
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+            try
+            {
+                InitWShapes ();
+                InitWTShapes ();
+                InitSTShapes ();
+                InitSShapes ();
+                InitPipes ();
+                InitMTShapes ();
+                InitMShapes ();
+                InitMCChannels ();
+                InitLLShapes ();
+                InitHSSPipes ();
+                InitHSSTubes ();
+                InitHPShapes ();
+                InitCChannels ();
+                InitAngles ();
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
             SteelCatalog.SteelCatalogInitialized = true;
         }
         public void InitWShapes ()

@@ -224,9 +224,9 @@ namespace CORE.Grasshopper
                     alignPlaneValue.Transform(trans);
 
                     Line intersectionLine = new Line();
-                    Intersection.PlanePlane(alignmentPlane, alignPlaneValue, out intersectionLine);
+                    bool intersects = Intersection.PlanePlane(alignmentPlane, alignPlaneValue, out intersectionLine);
 
-                    Vector3d Yd = intersectionLine.PointAt(0) - intersectionLine.PointAt(1);
+                    Vector3d Yd = intersects ? intersectionLine.PointAt(0) - intersectionLine.PointAt(1) : alignmentPlane.XAxis; // a parallel plane leaves the start plane as it is
                     double angle = Vector3d.VectorAngle(new Vector3d(alignmentPlane.XAxis.X, alignmentPlane.XAxis.Y, alignmentPlane.XAxis.Z), Yd);
 
                     alignmentPlane.Rotate(angle, alignmentPlane.ZAxis);
