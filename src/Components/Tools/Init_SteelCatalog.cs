@@ -12,27 +12,21 @@ namespace CORE.Grasshopper
             // the tables are written invariantly and Convert.ToDouble follows the current culture
             CultureInfo culture = Thread.CurrentThread.CurrentCulture;
             Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
-            try
-            {
-                InitWShapes ();
-                InitWTShapes ();
-                InitSTShapes ();
-                InitSShapes ();
-                InitPipes ();
-                InitMTShapes ();
-                InitMShapes ();
-                InitMCChannels ();
-                InitLLShapes ();
-                InitHSSPipes ();
-                InitHSSTubes ();
-                InitHPShapes ();
-                InitCChannels ();
-                InitAngles ();
-            }
-            finally
-            {
-                Thread.CurrentThread.CurrentCulture = culture;
-            }
+            InitWShapes ();
+            InitWTShapes ();
+            InitSTShapes ();
+            InitSShapes ();
+            InitPipes ();
+            InitMTShapes ();
+            InitMShapes ();
+            InitMCChannels ();
+            InitLLShapes ();
+            InitHSSPipes ();
+            InitHSSTubes ();
+            InitHPShapes ();
+            InitCChannels ();
+            InitAngles ();
+            Thread.CurrentThread.CurrentCulture = culture;
             SteelCatalog.SteelCatalogInitialized = true;
         }
         public void InitWShapes ()
