@@ -1,5 +1,6 @@
 using Microsoft.Office.Interop.Excel;
 using System;
+using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using System.Linq;
 using Grasshopper.Kernel;
@@ -34,7 +35,7 @@ namespace CORE.Grasshopper
       try
       {
         // Try to bind the application to the active instance, if there is an instance running.
-        app = (Microsoft.Office.Interop.Excel.Application)Marshal2.GetActiveObject("Excel.Application");
+        app = (Microsoft.Office.Interop.Excel.Application)Marshal.GetActiveObject("Excel.Application");
       }
       catch (Exception e)
       {
