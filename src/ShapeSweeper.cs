@@ -24,7 +24,7 @@ namespace CORE.Grasshopper
             {
                 switch (shapeTypeIndex)
                 {
-                    case 0: //WShape
+                    case (int)SteelCatalog.ShapeType.WShape:
                         bool isMetric = false;
                         WShape wshape;
                         if (!SteelCatalog.myWShapes.TryGetValue(sectionName, out wshape))
@@ -36,7 +36,7 @@ namespace CORE.Grasshopper
                         bool drewShape = DrawWShapeMShapeHPShape(wshape, justification, ref localCurves, isMetric);
 
                         break;
-                    case 1: //WTShape
+                    case (int)SteelCatalog.ShapeType.WTShape:
                         isMetric = false;
                         WTShape wtshape;
                         if (!SteelCatalog.myWTShapes.TryGetValue(sectionName, out wtshape))
@@ -47,7 +47,7 @@ namespace CORE.Grasshopper
 
                         bool drewWTShape = DrawWTShapeMTShape(wtshape, justification, ref localCurves, isMetric);
                         break;
-                    case 2: //STShape
+                    case (int)SteelCatalog.ShapeType.STShape:
                         isMetric = false;
                         STShape stshape;
                         if (!SteelCatalog.mySTShapes.TryGetValue(sectionName, out stshape))
@@ -58,7 +58,7 @@ namespace CORE.Grasshopper
 
                         bool drewSTShape = DrawSTShape(stshape, justification, ref localCurves, isMetric);
                         break;
-                    case 3: //SShape
+                    case (int)SteelCatalog.ShapeType.SShape:
                         isMetric = false;
                         SShape sshape;
                         if (!SteelCatalog.mySShapes.TryGetValue(sectionName, out sshape))
@@ -69,7 +69,7 @@ namespace CORE.Grasshopper
 
                         bool drewSShape = DrawSShape(sshape, justification, ref localCurves, isMetric);
                         break;
-                    case 4: //Pipe
+                    case (int)SteelCatalog.ShapeType.Pipe:
                         isMetric = false;
                         Pipe pipe;
                         if (!SteelCatalog.myPipes.TryGetValue(sectionName, out pipe))
@@ -80,7 +80,7 @@ namespace CORE.Grasshopper
 
                         bool drewPipe = DrawHSSPipePipe(pipe, justification, ref localCurves, isMetric);
                         break;
-                    case 5: //MTShape
+                    case (int)SteelCatalog.ShapeType.MTShape:
                         isMetric = false;
                         MTShape mtshape;
                         if (!SteelCatalog.myMTShapes.TryGetValue(sectionName, out mtshape))
@@ -91,7 +91,7 @@ namespace CORE.Grasshopper
 
                         bool drewMTShape = DrawWTShapeMTShape(mtshape, justification, ref localCurves, isMetric);
                         break;
-                    case 6: //MShape
+                    case (int)SteelCatalog.ShapeType.MShape:
                         isMetric = false;
                         MShape mshape;
                         if (!SteelCatalog.myMShapes.TryGetValue(sectionName, out mshape))
@@ -102,7 +102,7 @@ namespace CORE.Grasshopper
 
                         bool drewMShape = DrawWShapeMShapeHPShape(mshape, justification, ref localCurves, isMetric);
                         break;
-                    case 7: //MCChannel
+                    case (int)SteelCatalog.ShapeType.MCChannel:
                         isMetric = false;
                         MCChannel mcchannel;
                         if (!SteelCatalog.myMCChannels.TryGetValue(sectionName, out mcchannel))
@@ -113,7 +113,7 @@ namespace CORE.Grasshopper
 
                         bool drewMCChannel = DrawCChannelMCChannel(mcchannel, justification, ref localCurves, isMetric);
                         break;
-                    case 8: //LLShape
+                    case (int)SteelCatalog.ShapeType.LLShape:
                         isMetric = false;
                         LLShape llshape;
                         if (!SteelCatalog.myLLShapes.TryGetValue(sectionName, out llshape))
@@ -125,7 +125,7 @@ namespace CORE.Grasshopper
                         bool drewLLShape = DrawLLShape(llshape, justification, ref localCurves, isMetric);
                         isLLShape = true;
                         break;
-                    case 9: //HSSPipe
+                    case (int)SteelCatalog.ShapeType.HSSPipe:
                         isMetric = false;
                         HSSPipe hsspipe;
                         if (!SteelCatalog.myHSSPipes.TryGetValue(sectionName, out hsspipe))
@@ -136,7 +136,7 @@ namespace CORE.Grasshopper
 
                         bool drewHSSPipe = DrawHSSPipePipe(hsspipe, justification, ref localCurves, isMetric);
                         break;
-                    case 10: //HSSTube
+                    case (int)SteelCatalog.ShapeType.HSSTube:
                         isMetric = false;
                         HSSTube hsstube;
                         if (!SteelCatalog.myHSSTubes.TryGetValue(sectionName, out hsstube))
@@ -150,7 +150,7 @@ namespace CORE.Grasshopper
 
                         bool drewHSSTube = DrawHSSTube(hsstube, justification, ref localCurves, isMetric);
                         break;
-                    case 11: //HPShape
+                    case (int)SteelCatalog.ShapeType.HPShape:
                         isMetric = false;
                         HPShape hpshape;
                         if (!SteelCatalog.myHPShapes.TryGetValue(sectionName, out hpshape))
@@ -161,7 +161,7 @@ namespace CORE.Grasshopper
 
                         bool drewHPShape = DrawWShapeMShapeHPShape(hpshape, justification, ref localCurves, isMetric);
                         break;
-                    case 12: //CChannel
+                    case (int)SteelCatalog.ShapeType.CChannel:
                         isMetric = false;
                         CChannel cchannel;
                         if (!SteelCatalog.myCChannels.TryGetValue(sectionName, out cchannel))
@@ -172,7 +172,7 @@ namespace CORE.Grasshopper
 
                         bool drewCChannel = DrawCChannelMCChannel(cchannel, justification, ref localCurves, isMetric);
                         break;
-                    case 13: //Angle
+                    case (int)SteelCatalog.ShapeType.Angle:
                         isMetric = false;
                         Angle angle;
                         if (!SteelCatalog.myAngles.TryGetValue(sectionName, out angle))
@@ -387,31 +387,31 @@ namespace CORE.Grasshopper
                 Point3d shift = new Point3d();
                 switch (shapeJustification)
                 {
-                    case 0:
+                    case (int)SteelCatalog.ShapeJustification.TL:
                         shift = ptTL;
                         break;
-                    case 1:
+                    case (int)SteelCatalog.ShapeJustification.TC:
                         shift = ptTM;
                         break;
-                    case 2:
+                    case (int)SteelCatalog.ShapeJustification.TR:
                         shift = ptTR;
                         break;
-                    case 3:
+                    case (int)SteelCatalog.ShapeJustification.CL:
                         shift = ptML;
                         break;
-                    case 4:
+                    case (int)SteelCatalog.ShapeJustification.CC:
                         shift = ptMM;
                         break;
-                    case 5:
+                    case (int)SteelCatalog.ShapeJustification.CR:
                         shift = ptMR;
                         break;
-                    case 6:
+                    case (int)SteelCatalog.ShapeJustification.BL:
                         shift = ptBL;
                         break;
-                    case 7:
+                    case (int)SteelCatalog.ShapeJustification.BC:
                         shift = ptBM;
                         break;
-                    case 8:
+                    case (int)SteelCatalog.ShapeJustification.BR:
                         shift = ptBR;
                         break;
                 }
@@ -484,31 +484,31 @@ namespace CORE.Grasshopper
                 Point3d shift = new Point3d();
                 switch (shapeJustification)
                 {
-                    case 0:
+                    case (int)SteelCatalog.ShapeJustification.TL:
                         shift = ptTL;
                         break;
-                    case 1:
+                    case (int)SteelCatalog.ShapeJustification.TC:
                         shift = ptTM;
                         break;
-                    case 2:
+                    case (int)SteelCatalog.ShapeJustification.TR:
                         shift = ptTR;
                         break;
-                    case 3:
+                    case (int)SteelCatalog.ShapeJustification.CL:
                         shift = ptML;
                         break;
-                    case 4:
+                    case (int)SteelCatalog.ShapeJustification.CC:
                         shift = ptMM;
                         break;
-                    case 5:
+                    case (int)SteelCatalog.ShapeJustification.CR:
                         shift = ptMR;
                         break;
-                    case 6:
+                    case (int)SteelCatalog.ShapeJustification.BL:
                         shift = ptBL;
                         break;
-                    case 7:
+                    case (int)SteelCatalog.ShapeJustification.BC:
                         shift = ptBM;
                         break;
-                    case 8:
+                    case (int)SteelCatalog.ShapeJustification.BR:
                         shift = ptBR;
                         break;
                 }
@@ -576,31 +576,31 @@ namespace CORE.Grasshopper
                 Point3d shift = new Point3d();
                 switch (shapeJustification)
                 {
-                    case 0:
+                    case (int)SteelCatalog.ShapeJustification.TL:
                         shift = ptTL;
                         break;
-                    case 1:
+                    case (int)SteelCatalog.ShapeJustification.TC:
                         shift = ptTM;
                         break;
-                    case 2:
+                    case (int)SteelCatalog.ShapeJustification.TR:
                         shift = ptTR;
                         break;
-                    case 3:
+                    case (int)SteelCatalog.ShapeJustification.CL:
                         shift = ptML;
                         break;
-                    case 4:
+                    case (int)SteelCatalog.ShapeJustification.CC:
                         shift = ptMM;
                         break;
-                    case 5:
+                    case (int)SteelCatalog.ShapeJustification.CR:
                         shift = ptMR;
                         break;
-                    case 6:
+                    case (int)SteelCatalog.ShapeJustification.BL:
                         shift = ptBL;
                         break;
-                    case 7:
+                    case (int)SteelCatalog.ShapeJustification.BC:
                         shift = ptBM;
                         break;
-                    case 8:
+                    case (int)SteelCatalog.ShapeJustification.BR:
                         shift = ptBR;
                         break;
                 }
@@ -667,31 +667,31 @@ namespace CORE.Grasshopper
                 Point3d shift = new Point3d();
                 switch (shapeJustification)
                 {
-                    case 0:
+                    case (int)SteelCatalog.ShapeJustification.TL:
                         shift = ptTL;
                         break;
-                    case 1:
+                    case (int)SteelCatalog.ShapeJustification.TC:
                         shift = ptTM;
                         break;
-                    case 2:
+                    case (int)SteelCatalog.ShapeJustification.TR:
                         shift = ptTR;
                         break;
-                    case 3:
+                    case (int)SteelCatalog.ShapeJustification.CL:
                         shift = ptML;
                         break;
-                    case 4:
+                    case (int)SteelCatalog.ShapeJustification.CC:
                         shift = ptMM;
                         break;
-                    case 5:
+                    case (int)SteelCatalog.ShapeJustification.CR:
                         shift = ptMR;
                         break;
-                    case 6:
+                    case (int)SteelCatalog.ShapeJustification.BL:
                         shift = ptBL;
                         break;
-                    case 7:
+                    case (int)SteelCatalog.ShapeJustification.BC:
                         shift = ptBM;
                         break;
-                    case 8:
+                    case (int)SteelCatalog.ShapeJustification.BR:
                         shift = ptBR;
                         break;
                 }
@@ -764,31 +764,31 @@ namespace CORE.Grasshopper
                 Point3d shift = new Point3d();
                 switch (shapeJustification)
                 {
-                    case 0:
+                    case (int)SteelCatalog.ShapeJustification.TL:
                         shift = ptTL;
                         break;
-                    case 1:
+                    case (int)SteelCatalog.ShapeJustification.TC:
                         shift = ptTM;
                         break;
-                    case 2:
+                    case (int)SteelCatalog.ShapeJustification.TR:
                         shift = ptTR;
                         break;
-                    case 3:
+                    case (int)SteelCatalog.ShapeJustification.CL:
                         shift = ptML;
                         break;
-                    case 4:
+                    case (int)SteelCatalog.ShapeJustification.CC:
                         shift = ptMM;
                         break;
-                    case 5:
+                    case (int)SteelCatalog.ShapeJustification.CR:
                         shift = ptMR;
                         break;
-                    case 6:
+                    case (int)SteelCatalog.ShapeJustification.BL:
                         shift = ptBL;
                         break;
-                    case 7:
+                    case (int)SteelCatalog.ShapeJustification.BC:
                         shift = ptBM;
                         break;
-                    case 8:
+                    case (int)SteelCatalog.ShapeJustification.BR:
                         shift = ptBR;
                         break;
                 }
@@ -860,31 +860,31 @@ namespace CORE.Grasshopper
                 Point3d shift = new Point3d();
                 switch (shapeJustification)
                 {
-                    case 0:
+                    case (int)SteelCatalog.ShapeJustification.TL:
                         shift = ptTL;
                         break;
-                    case 1:
+                    case (int)SteelCatalog.ShapeJustification.TC:
                         shift = ptTM;
                         break;
-                    case 2:
+                    case (int)SteelCatalog.ShapeJustification.TR:
                         shift = ptTR;
                         break;
-                    case 3:
+                    case (int)SteelCatalog.ShapeJustification.CL:
                         shift = ptML;
                         break;
-                    case 4:
+                    case (int)SteelCatalog.ShapeJustification.CC:
                         shift = ptMM;
                         break;
-                    case 5:
+                    case (int)SteelCatalog.ShapeJustification.CR:
                         shift = ptMR;
                         break;
-                    case 6:
+                    case (int)SteelCatalog.ShapeJustification.BL:
                         shift = ptBL;
                         break;
-                    case 7:
+                    case (int)SteelCatalog.ShapeJustification.BC:
                         shift = ptBM;
                         break;
-                    case 8:
+                    case (int)SteelCatalog.ShapeJustification.BR:
                         shift = ptBR;
                         break;
                 }
@@ -1059,31 +1059,31 @@ namespace CORE.Grasshopper
                 Point3d shift = new Point3d();
                 switch (shapeJustification)
                 {
-                    case 0:
+                    case (int)SteelCatalog.ShapeJustification.TL:
                         shift = ptTL;
                         break;
-                    case 1:
+                    case (int)SteelCatalog.ShapeJustification.TC:
                         shift = ptTM;
                         break;
-                    case 2:
+                    case (int)SteelCatalog.ShapeJustification.TR:
                         shift = ptTR;
                         break;
-                    case 3:
+                    case (int)SteelCatalog.ShapeJustification.CL:
                         shift = ptML;
                         break;
-                    case 4:
+                    case (int)SteelCatalog.ShapeJustification.CC:
                         shift = ptMM;
                         break;
-                    case 5:
+                    case (int)SteelCatalog.ShapeJustification.CR:
                         shift = ptMR;
                         break;
-                    case 6:
+                    case (int)SteelCatalog.ShapeJustification.BL:
                         shift = ptBL;
                         break;
-                    case 7:
+                    case (int)SteelCatalog.ShapeJustification.BC:
                         shift = ptBM;
                         break;
-                    case 8:
+                    case (int)SteelCatalog.ShapeJustification.BR:
                         shift = ptBR;
                         break;
                 }
@@ -1144,31 +1144,31 @@ namespace CORE.Grasshopper
                 Point3d shift = new Point3d();
                 switch (shapeJustification)
                 {
-                    case 0:
+                    case (int)SteelCatalog.ShapeJustification.TL:
                         shift = ptTL;
                         break;
-                    case 1:
+                    case (int)SteelCatalog.ShapeJustification.TC:
                         shift = ptTM;
                         break;
-                    case 2:
+                    case (int)SteelCatalog.ShapeJustification.TR:
                         shift = ptTR;
                         break;
-                    case 3:
+                    case (int)SteelCatalog.ShapeJustification.CL:
                         shift = ptML;
                         break;
-                    case 4:
+                    case (int)SteelCatalog.ShapeJustification.CC:
                         shift = ptMM;
                         break;
-                    case 5:
+                    case (int)SteelCatalog.ShapeJustification.CR:
                         shift = ptMR;
                         break;
-                    case 6:
+                    case (int)SteelCatalog.ShapeJustification.BL:
                         shift = ptBL;
                         break;
-                    case 7:
+                    case (int)SteelCatalog.ShapeJustification.BC:
                         shift = ptBM;
                         break;
-                    case 8:
+                    case (int)SteelCatalog.ShapeJustification.BR:
                         shift = ptBR;
                         break;
                 }
@@ -1378,31 +1378,31 @@ namespace CORE.Grasshopper
 
                 switch (shapeJustification)
                 {
-                    case 0:
+                    case (int)SteelCatalog.ShapeJustification.TL:
                         shift = ptTL;
                         break;
-                    case 1:
+                    case (int)SteelCatalog.ShapeJustification.TC:
                         shift = ptTM;
                         break;
-                    case 2:
+                    case (int)SteelCatalog.ShapeJustification.TR:
                         shift = ptTR;
                         break;
-                    case 3:
+                    case (int)SteelCatalog.ShapeJustification.CL:
                         shift = ptML;
                         break;
-                    case 4:
+                    case (int)SteelCatalog.ShapeJustification.CC:
                         shift = ptMM;
                         break;
-                    case 5:
+                    case (int)SteelCatalog.ShapeJustification.CR:
                         shift = ptMR;
                         break;
-                    case 6:
+                    case (int)SteelCatalog.ShapeJustification.BL:
                         shift = ptBL;
                         break;
-                    case 7:
+                    case (int)SteelCatalog.ShapeJustification.BC:
                         shift = ptBM;
                         break;
-                    case 8:
+                    case (int)SteelCatalog.ShapeJustification.BR:
                         shift = ptBR;
                         break;
                 }
@@ -1434,7 +1434,7 @@ namespace CORE.Grasshopper
 
             if (catalogContain == true || catalogMetricContain == true)
             {
-                ShapeType = 0;
+                ShapeType = (int)SteelCatalog.ShapeType.WShape;
                 return true;
             }
             else
@@ -1444,7 +1444,7 @@ namespace CORE.Grasshopper
 
                 if (catalogContain == true || catalogMetricContain == true)
                 {
-                    ShapeType = 1;
+                    ShapeType = (int)SteelCatalog.ShapeType.WTShape;
                     return true;
                 }
                 else
@@ -1454,7 +1454,7 @@ namespace CORE.Grasshopper
 
                     if (catalogContain == true || catalogMetricContain == true)
                     {
-                        ShapeType = 2;
+                        ShapeType = (int)SteelCatalog.ShapeType.STShape;
                         return true;
                     }
                     else
@@ -1464,7 +1464,7 @@ namespace CORE.Grasshopper
 
                         if (catalogContain == true || catalogMetricContain == true)
                         {
-                            ShapeType = 3;
+                            ShapeType = (int)SteelCatalog.ShapeType.SShape;
                             return true;
                         }
                         else
@@ -1474,7 +1474,7 @@ namespace CORE.Grasshopper
 
                             if (catalogContain == true || catalogMetricContain == true)
                             {
-                                ShapeType = 4;
+                                ShapeType = (int)SteelCatalog.ShapeType.Pipe;
                                 return true;
                             }
                             else
@@ -1484,7 +1484,7 @@ namespace CORE.Grasshopper
 
                                 if (catalogContain == true || catalogMetricContain == true)
                                 {
-                                    ShapeType = 5;
+                                    ShapeType = (int)SteelCatalog.ShapeType.MTShape;
                                     return true;
                                 }
                                 else
@@ -1494,7 +1494,7 @@ namespace CORE.Grasshopper
 
                                     if (catalogContain == true || catalogMetricContain == true)
                                     {
-                                        ShapeType = 6;
+                                        ShapeType = (int)SteelCatalog.ShapeType.MShape;
                                         return true;
                                     }
                                     else
@@ -1504,7 +1504,7 @@ namespace CORE.Grasshopper
 
                                         if (catalogContain == true || catalogMetricContain == true)
                                         {
-                                            ShapeType = 7;
+                                            ShapeType = (int)SteelCatalog.ShapeType.MCChannel;
                                             return true;
                                         }
                                         else
@@ -1514,7 +1514,7 @@ namespace CORE.Grasshopper
 
                                             if (catalogContain == true || catalogMetricContain == true)
                                             {
-                                                ShapeType = 8;
+                                                ShapeType = (int)SteelCatalog.ShapeType.LLShape;
                                                 return true;
                                             }
                                             else
@@ -1524,7 +1524,7 @@ namespace CORE.Grasshopper
 
                                                 if (catalogContain == true || catalogMetricContain == true)
                                                 {
-                                                    ShapeType = 9;
+                                                    ShapeType = (int)SteelCatalog.ShapeType.HSSPipe;
                                                     return true;
                                                 }
                                                 else
@@ -1535,7 +1535,7 @@ namespace CORE.Grasshopper
 
                                                     if (catalogContain == true || catalogDecimalContain == true || catalogMetricContain == true)
                                                     {
-                                                        ShapeType = 10;
+                                                        ShapeType = (int)SteelCatalog.ShapeType.HSSTube;
                                                         return true;
                                                     }
                                                     else
@@ -1545,7 +1545,7 @@ namespace CORE.Grasshopper
 
                                                         if (catalogContain == true || catalogMetricContain == true)
                                                         {
-                                                            ShapeType = 11;
+                                                            ShapeType = (int)SteelCatalog.ShapeType.HPShape;
                                                             return true;
                                                         }
                                                         else
@@ -1555,7 +1555,7 @@ namespace CORE.Grasshopper
 
                                                             if (catalogContain == true || catalogMetricContain == true)
                                                             {
-                                                                ShapeType = 12;
+                                                                ShapeType = (int)SteelCatalog.ShapeType.CChannel;
                                                                 return true;
                                                             }
                                                             else
@@ -1565,7 +1565,7 @@ namespace CORE.Grasshopper
 
                                                                 if (catalogContain == true || catalogMetricContain == true)
                                                                 {
-                                                                    ShapeType = 13;
+                                                                    ShapeType = (int)SteelCatalog.ShapeType.Angle;
                                                                     return true;
                                                                 }
                                                                 else

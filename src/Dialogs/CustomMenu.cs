@@ -119,46 +119,46 @@ namespace CORE.Grasshopper
             {
                 case "WShape":
                     InitializeWShape(resetIndexes);
-                    return 0;
+                    return (int)SteelCatalog.ShapeType.WShape;
                 case "HSSPipe":
                     InitializeHSSPipe(resetIndexes);
-                    return 9;
+                    return (int)SteelCatalog.ShapeType.HSSPipe;
                 case "MShape":
                     InitializeMShape(resetIndexes);
-                    return 6;
+                    return (int)SteelCatalog.ShapeType.MShape;
                 case "HPShape":
                     InitializeHPShape(resetIndexes);
-                    return 11;
+                    return (int)SteelCatalog.ShapeType.HPShape;
                 case "SShape":
                     InitializeSShape(resetIndexes);
-                    return 3;
+                    return (int)SteelCatalog.ShapeType.SShape;
                 case "CChannel":
                     InitializeCChannel(resetIndexes);
-                    return 12;
+                    return (int)SteelCatalog.ShapeType.CChannel;
                 case "MCChannel":
                     InitializeMCChannel(resetIndexes);
-                    return 7;
+                    return (int)SteelCatalog.ShapeType.MCChannel;
                 case "Angle":
                     InitializeAngle(resetIndexes);
-                    return 13;
+                    return (int)SteelCatalog.ShapeType.Angle;
                 case "WTShape":
                     InitializeWTShape(resetIndexes);
-                    return 1;
+                    return (int)SteelCatalog.ShapeType.WTShape;
                 case "MTShape":
                     InitializeMTShape(resetIndexes);
-                    return 5;
+                    return (int)SteelCatalog.ShapeType.MTShape;
                 case "STShape":
                     InitializeSTShape(resetIndexes);
-                    return 2;
+                    return (int)SteelCatalog.ShapeType.STShape;
                 case "HSSTube":
                     InitializeHSSTube(resetIndexes);
-                    return 10;
+                    return (int)SteelCatalog.ShapeType.HSSTube;
                 case "Pipe":
                     InitializePipe(resetIndexes);
-                    return 4;
+                    return (int)SteelCatalog.ShapeType.Pipe;
                 case "LLShape":
                     InitializeLLShape(resetIndexes);
-                    return 8;
+                    return (int)SteelCatalog.ShapeType.LLShape;
                 default:
                     return -1;
             }
@@ -184,7 +184,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 191; // initialize to default WShape
-                justificationCB.SelectedIndex = 4; //initialize to Centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; //initialize to Centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -214,7 +214,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first HSSPipe
-                justificationCB.SelectedIndex = 4; //initialize to Centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; //initialize to Centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -244,7 +244,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first MShape
-                justificationCB.SelectedIndex = 4; // default to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // default to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -274,7 +274,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first HPShape
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -304,7 +304,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first SShape
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -334,7 +334,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first CChannel
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -364,7 +364,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first MCChannel
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -394,7 +394,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first WTShape
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -422,7 +422,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first MTShape - default
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -452,7 +452,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first STShape
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -482,7 +482,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first HSSTube
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -512,7 +512,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first Angle
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -542,7 +542,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first Pipe
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
@@ -572,7 +572,7 @@ namespace CORE.Grasshopper
             if (resetIndex)
             {
                 sNameCB.SelectedIndex = 0; // initialize to first LLShape
-                justificationCB.SelectedIndex = 4; // defaults to centroid
+                justificationCB.SelectedIndex = (int)SteelCatalog.ShapeJustification.CC; // defaults to centroid
                 JustificationIndex = justificationCB.SelectedIndex;
             }
             else
