@@ -39,9 +39,9 @@ namespace CORE.Grasshopper
             pManager.AddBooleanParameter("Save", "S", "If true, the new file will be written or overwritten", GH_ParamAccess.item, false);
             pManager[6].Optional = true;
             
-            var products = pManager[4] as Param_Integer ?? throw new ArgumentException("pManager[4]");
-            products.AddNamedValue("DWG", (int)Constants.CadExtensions.Dwg);
-            products.AddNamedValue("DXF", (int)Constants.CadExtensions.Dxf);
+            var extensions = pManager[4] as Param_Integer ?? throw new ArgumentException("pManager[4]");
+            extensions.AddNamedValue("DWG", (int)Constants.CadExtensions.Dwg);
+            extensions.AddNamedValue("DXF", (int)Constants.CadExtensions.Dxf);
             
             var units = pManager[5] as Param_Integer ?? throw new ArgumentException("pManager[5]");
             units.AddNamedValue("0:None"       , (int)Rhino.UnitSystem.None);

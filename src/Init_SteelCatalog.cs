@@ -31,10 +31,10 @@ namespace CORE.Grasshopper
         }
         public void InitWShapes ()
         {
-            string resourceName = Resources.WShapes;
+            string resourceText = Resources.WShapes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -60,10 +60,10 @@ namespace CORE.Grasshopper
         }
         public void InitWTShapes ()
         {
-            string resourceName = Resources.WTShapes;
+            string resourceText = Resources.WTShapes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -89,10 +89,10 @@ namespace CORE.Grasshopper
         }
         public void InitSTShapes ()
         {
-            string resourceName = Resources.STShapes;
+            string resourceText = Resources.STShapes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -118,10 +118,10 @@ namespace CORE.Grasshopper
         }
         public void InitSShapes ()
         {
-            string resourceName = Resources.SShapes;
+            string resourceText = Resources.SShapes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -147,10 +147,10 @@ namespace CORE.Grasshopper
         }
         public void InitPipes ()
         {
-            string resourceName = Resources.Pipes;
+            string resourceText = Resources.Pipes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -176,10 +176,10 @@ namespace CORE.Grasshopper
         }
         public void InitMTShapes ()
         {
-            string resourceName = Resources.MTShapes;
+            string resourceText = Resources.MTShapes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -205,10 +205,10 @@ namespace CORE.Grasshopper
         }
         public void InitMShapes ()
         {
-            string resourceName = Resources.MShapes;
+            string resourceText = Resources.MShapes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -234,10 +234,10 @@ namespace CORE.Grasshopper
         }
         public void InitMCChannels ()
         {
-            string resourceName = Resources.MCChannels;
+            string resourceText = Resources.MCChannels;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -263,10 +263,10 @@ namespace CORE.Grasshopper
         }
         public void InitLLShapes ()
         {
-            string resourceName = Resources.LLShapes;
+            string resourceText = Resources.LLShapes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -292,10 +292,10 @@ namespace CORE.Grasshopper
         }
         public void InitHSSPipes ()
         {
-            string resourceName = Resources.HSSPipes;
+            string resourceText = Resources.HSSPipes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -321,10 +321,10 @@ namespace CORE.Grasshopper
         }
         public void InitHSSTubes ()
         {
-            string resourceName = Resources.HSSTubes;
+            string resourceText = Resources.HSSTubes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -355,10 +355,10 @@ namespace CORE.Grasshopper
         }
         public void InitHPShapes ()
         {
-            string resourceName = Resources.HPShapes;
+            string resourceText = Resources.HPShapes;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -385,10 +385,10 @@ namespace CORE.Grasshopper
         }
         public void InitCChannels ()
         {
-            string resourceName = Resources.CChannels;
+            string resourceText = Resources.CChannels;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;
@@ -414,10 +414,10 @@ namespace CORE.Grasshopper
         }
         public void InitAngles ()
         {
-            string resourceName = Resources.Angles;
+            string resourceText = Resources.Angles;
             int lineCount = 0;
             string line;
-            System.IO.StringReader reader = new System.IO.StringReader (resourceName);
+            System.IO.StringReader reader = new System.IO.StringReader (resourceText);
             while ((line = reader.ReadLine ()) != null)
             {
                 lineCount++;

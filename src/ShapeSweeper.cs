@@ -328,7 +328,7 @@ namespace CORE.Grasshopper
             return conversionFactor;
         }
 
-        private bool DrawWShapeMShapeHPShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isLibraryShape)
+        private bool DrawWShapeMShapeHPShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isMetric)
         {
             try
             {
@@ -342,7 +342,7 @@ namespace CORE.Grasshopper
                 double shapeDepth = Math.Round(Shape.D, r);// Depth of Beam
 
                 //metric values
-                double conversionFactor = GetConversionFactor(isLibraryShape);
+                double conversionFactor = GetConversionFactor(isMetric);
 
                 shapeFlangeThickness = Math.Round(shapeFlangeThickness * conversionFactor, r);
                 shapeWebThickness = Math.Round(shapeWebThickness * conversionFactor, r);
@@ -431,7 +431,7 @@ namespace CORE.Grasshopper
             }
         }
 
-        private bool DrawSShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isLibraryShape)
+        private bool DrawSShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isMetric)
         {
             try
             {
@@ -443,7 +443,7 @@ namespace CORE.Grasshopper
                 double shapeDepth = Math.Round(Shape.D, r);// Depth of Beam
 
                 //metric values
-                double conversionFactor = GetConversionFactor(isLibraryShape);
+                double conversionFactor = GetConversionFactor(isMetric);
 
                 shapeFlangeThickness = Math.Round(shapeFlangeThickness * conversionFactor, r);
                 shapeWebThickness = Math.Round(shapeWebThickness * conversionFactor, r);
@@ -528,7 +528,7 @@ namespace CORE.Grasshopper
             }
         }
 
-        private bool DrawCChannelMCChannel(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isLibraryShape)
+        private bool DrawCChannelMCChannel(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isMetric)
         {
             try
             {
@@ -541,7 +541,7 @@ namespace CORE.Grasshopper
                 double centroidX = Math.Round(Shape.X, r);
 
                 //metric values
-                double conversionFactor = GetConversionFactor(isLibraryShape);
+                double conversionFactor = GetConversionFactor(isMetric);
 
                 shapeFlangeThickness = Math.Round(shapeFlangeThickness * conversionFactor, r);
                 shapeWebThickness = Math.Round(shapeWebThickness * conversionFactor, r);
@@ -620,7 +620,7 @@ namespace CORE.Grasshopper
             }
         }
 
-        private bool DrawAngle(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isLibraryShape)
+        private bool DrawAngle(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isMetric)
         {
             try
             {
@@ -633,7 +633,7 @@ namespace CORE.Grasshopper
                 double centroidY = Math.Round(Shape.Y, r);
 
                 // Metric values
-                double conversionFactor = GetConversionFactor(isLibraryShape);
+                double conversionFactor = GetConversionFactor(isMetric);
 
                 shapeDepth = Math.Round(shapeDepth * conversionFactor, r);
                 shapeWidth = Math.Round(shapeWidth * conversionFactor, r);
@@ -711,7 +711,7 @@ namespace CORE.Grasshopper
             }
         }
 
-        private bool DrawWTShapeMTShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isLibraryShape)
+        private bool DrawWTShapeMTShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isMetric)
         {
             try
             {
@@ -724,7 +724,7 @@ namespace CORE.Grasshopper
                 double centroidY = Math.Round(Shape.Y, r);
 
                 //metric values
-                double conversionFactor = GetConversionFactor(isLibraryShape);
+                double conversionFactor = GetConversionFactor(isMetric);
 
                 shapeDepth = Math.Round(shapeDepth * conversionFactor, r);
                 shapeFlangeWidth = Math.Round(shapeFlangeWidth * conversionFactor, r);
@@ -808,7 +808,7 @@ namespace CORE.Grasshopper
             }
         }
 
-        private bool DrawSTShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isLibraryShape)
+        private bool DrawSTShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isMetric)
         {
             try
             {
@@ -821,7 +821,7 @@ namespace CORE.Grasshopper
                 double centroidY = Math.Round(Shape.Y, r);
 
                 //metric values
-                double conversionFactor = GetConversionFactor(isLibraryShape);
+                double conversionFactor = GetConversionFactor(isMetric);
 
                 shapeDepth = Math.Round(shapeDepth * conversionFactor, r);
                 shapeFlangeWidth = Math.Round(shapeFlangeWidth * conversionFactor, r);
@@ -904,16 +904,16 @@ namespace CORE.Grasshopper
             }
         }
 
-        private bool DrawHSSTube(SteelShape hssPipe, int shapeJustification, ref List<Curve> curves, bool isLibraryShape)
+        private bool DrawHSSTube(SteelShape hssTube, int shapeJustification, ref List<Curve> curves, bool isMetric)
         {
             try
             {
                 int r = 6;
-                double outterH = Math.Round(hssPipe.HT, r);//Outer Depth of Tube
-                double outterW = Math.Round(hssPipe.B, r);//Outer Width of Tube
-                double outterT = Math.Round(hssPipe.TDES, r);//Wall Thickness of Tube
+                double outterH = Math.Round(hssTube.HT, r);//Outer Depth of Tube
+                double outterW = Math.Round(hssTube.B, r);//Outer Width of Tube
+                double outterT = Math.Round(hssTube.TDES, r);//Wall Thickness of Tube
 
-                double conversionFactor = GetConversionFactor(isLibraryShape);
+                double conversionFactor = GetConversionFactor(isMetric);
 
                 outterH = Math.Round(outterH * conversionFactor, r);
                 outterW = Math.Round(outterW * conversionFactor, r);
@@ -1105,7 +1105,7 @@ namespace CORE.Grasshopper
             }
         }
 
-        private bool DrawHSSPipePipe(SteelShape hssPipe, int shapeJustification, ref List<Curve> curves, bool isLibraryShape)
+        private bool DrawHSSPipePipe(SteelShape hssPipe, int shapeJustification, ref List<Curve> curves, bool isMetric)
         {
             try
             {
@@ -1114,7 +1114,7 @@ namespace CORE.Grasshopper
                 double outterOD = Math.Round(hssPipe.OD, r);
                 double outterT = Math.Round(hssPipe.TDES, r);
 
-                double conversionFactor = GetConversionFactor(isLibraryShape);
+                double conversionFactor = GetConversionFactor(isMetric);
 
                 outterOD = Math.Round(outterOD * conversionFactor, r);
                 outterT = Math.Round(outterT * conversionFactor, r);
@@ -1242,7 +1242,7 @@ namespace CORE.Grasshopper
             }
         }
 
-        private bool DrawLLShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isLibraryShape)
+        private bool DrawLLShape(SteelShape Shape, int shapeJustification, ref List<Curve> curves, bool isMetric)
         {
             try
             {
@@ -1300,7 +1300,7 @@ namespace CORE.Grasshopper
                 string cpShapeName = sectionName.Substring(1, lengthStr + 1);
 
                 Angle cpShapeValue;
-                if (isLibraryShape == true)
+                if (isMetric == true)
                 {
                     SteelCatalog.myAnglesMetric.TryGetValue(cpShapeName, out cpShapeValue);
                 }
@@ -1319,7 +1319,7 @@ namespace CORE.Grasshopper
                 double centroidY = Math.Round(cpShapeValue.Y, r);
 
                 // Metric values
-                double conversionFactor = GetConversionFactor(isLibraryShape);
+                double conversionFactor = GetConversionFactor(isMetric);
 
                 shapeDepth = Math.Round(shapeDepth * conversionFactor, r);
                 shapeWidth = Math.Round(shapeWidth * conversionFactor, r);
@@ -1331,13 +1331,13 @@ namespace CORE.Grasshopper
                 // Swap if short leg with long leg
                 if (shortLeg == true)
                 {
-                    double shapeDepthRand = shapeDepth;
+                    double shapeDepthSwap = shapeDepth;
                     shapeDepth = shapeWidth;
-                    shapeWidth = shapeDepthRand;
+                    shapeWidth = shapeDepthSwap;
 
-                    double centroidXRand = centroidX;
+                    double centroidXSwap = centroidX;
                     centroidX = centroidY;
-                    centroidY = centroidXRand;
+                    centroidY = centroidXSwap;
                 }
 
                 double xH = backToBackSpacing / 2;
