@@ -78,13 +78,10 @@ namespace CORE.Grasshopper
       // If a Worksheet was specified, then get an instance of that worksheet, if it exists.
       if (sheetName != "")
       {
-        bool not = true;
-
         foreach (Worksheet ws in workbook.Worksheets)
         {
           if (ws.Name == sheetName)
           {
-            not = false;
             worksheet = ws;
           }
         }
@@ -362,10 +359,10 @@ namespace CORE.Grasshopper
     #region GhSheets Methods
 
     #region Read
-    public global::Grasshopper.Kernel.Data.GH_Structure<global::Grasshopper.Kernel.Types.GH_String> GetData(string range = "")
+    public GH_Structure<GH_String> GetData(string range = "")
     {
       // Return Data
-      global::Grasshopper.Kernel.Data.GH_Structure<global::Grasshopper.Kernel.Types.GH_String> ghTree = new GH_Structure<GH_String>();
+      GH_Structure<GH_String> ghTree = new GH_Structure<GH_String>();
 
       // Convert the range to useful data:
       // An array containing start column, start row, end column, and end row, respectively.
@@ -386,7 +383,7 @@ namespace CORE.Grasshopper
       {
         for (int row = 1; row < (intRange[3] - intRange[1] + 2); row++)
         {
-          var path = new global::Grasshopper.Kernel.Data.GH_Path(row);
+          var path = new GH_Path(row);
           
           for (int column = 1; column < (intRange[2] - intRange[0] + 2); column++)
           {
@@ -395,17 +392,17 @@ namespace CORE.Grasshopper
             if (temp.GetValue(row, column) != null) // values are stored as index starting at 1
               value = temp.GetValue(row, column).ToString();
 
-            ghTree.Append(new global::Grasshopper.Kernel.Types.GH_String(value), path);
+            ghTree.Append(new GH_String(value), path);
           }
         }
       }
 
       return ghTree;
     }
-    public global::Grasshopper.Kernel.Data.GH_Structure<global::Grasshopper.Kernel.Types.GH_String> GetData(GH_Path path, string range = "")
+    public GH_Structure<GH_String> GetData(GH_Path path, string range = "")
     {
       // Return Data
-      global::Grasshopper.Kernel.Data.GH_Structure<global::Grasshopper.Kernel.Types.GH_String> ghTree = new GH_Structure<GH_String>();
+      GH_Structure<GH_String> ghTree = new GH_Structure<GH_String>();
 
       // Convert the range to useful data:
       // An array containing start column, start row, end column, and end row, respectively.
@@ -433,7 +430,7 @@ namespace CORE.Grasshopper
             if (temp.GetValue(row, column) != null) // values are stored as index starting at 1
               value = temp.GetValue(row, column).ToString();
 
-            ghTree.Append(new global::Grasshopper.Kernel.Types.GH_String(value), path.AppendElement(row));
+            ghTree.Append(new GH_String(value), path.AppendElement(row));
           }
         }
       }

@@ -63,7 +63,7 @@ namespace CORE.Grasshopper
       var absolute = false;
 
       DA.GetData<IGH_GeometricGoo>(0, ref gooGeometry);
-      var attGet = DA.GetData<Attribute>(1, ref attribute);
+      DA.GetData<Attribute>(1, ref attribute);
       matShader = new GH_Material(attribute.StrokeColor);
       strokeWeight = attribute.StrokeWeight;
       DA.GetData<GH_Material>(2, ref matShader);

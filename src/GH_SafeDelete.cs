@@ -1,4 +1,5 @@
 using Grasshopper.Kernel;
+using Grasshopper.Kernel.Parameters;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -120,7 +121,7 @@ namespace CORE.Grasshopper
                     {
                         #region Fetching IDs
                         // Parameters
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Arc pArc)
+                        if (param.DocObject is Param_Arc pArc)
                         {
                             var guidSource = pArc.PersistentData;
                             foreach (var goo in guidSource)
@@ -135,7 +136,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Box pBox)
+                        if (param.DocObject is Param_Box pBox)
                         {
                             var guidSource = pBox.PersistentData;
                             foreach (var goo in guidSource)
@@ -151,7 +152,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Brep pBrep)
+                        if (param.DocObject is Param_Brep pBrep)
                         {
                             var guidSource = pBrep.PersistentData;
                             foreach (var goo in guidSource)
@@ -165,7 +166,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Circle pCircle)
+                        if (param.DocObject is Param_Circle pCircle)
                         {
                             var guidSource = pCircle.PersistentData;
                             foreach (var goo in guidSource)
@@ -179,7 +180,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Curve pCurve)
+                        if (param.DocObject is Param_Curve pCurve)
                         {
                             var guidSource = pCurve.PersistentData;
                             foreach (var goo in guidSource)
@@ -193,7 +194,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Geometry pGeo)
+                        if (param.DocObject is Param_Geometry pGeo)
                         {
                             var guidSource = pGeo.PersistentData;
                             foreach (var goo in guidSource)
@@ -207,7 +208,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Line pLine)
+                        if (param.DocObject is Param_Line pLine)
                         {
                             var guidSource = pLine.PersistentData;
                             foreach (var goo in guidSource)
@@ -221,7 +222,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Mesh pMesh)
+                        if (param.DocObject is Param_Mesh pMesh)
                         {
                             var guidSource = pMesh.PersistentData;
                             foreach (var goo in guidSource)
@@ -235,7 +236,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Plane pPlane)
+                        if (param.DocObject is Param_Plane pPlane)
                         {
                             var guidSource = pPlane.PersistentData;
                             foreach (var goo in guidSource)
@@ -249,7 +250,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Point pPoint)
+                        if (param.DocObject is Param_Point pPoint)
                         {
                             var guidSource = pPoint.PersistentData;
                             foreach (var goo in guidSource)
@@ -263,7 +264,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Rectangle pRec)
+                        if (param.DocObject is Param_Rectangle pRec)
                         {
                             var guidSource = pRec.PersistentData;
                             foreach (var goo in guidSource)
@@ -277,7 +278,7 @@ namespace CORE.Grasshopper
                                 }
                             }
                         }
-                        if (param.DocObject is global::Grasshopper.Kernel.Parameters.Param_Surface pSrf)
+                        if (param.DocObject is Param_Surface pSrf)
                         {
                             var guidSource = pSrf.PersistentData;
                             foreach (var goo in guidSource)

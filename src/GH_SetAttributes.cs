@@ -44,7 +44,6 @@ namespace CORE.Grasshopper
             Guid _id = new Guid(guid);
 
             var objref = RhExtensions.UpdateAttributes(Rhino.RhinoDoc.ActiveDoc, _id, attribute);
-            var geo = objref.Geometry();
 
             DA.SetData(0, objref.ObjectId.ToString());
 

@@ -21,7 +21,7 @@ namespace CORE.Grasshopper
       // Populate SteelCatalog static class with values from .csv file
       if (SteelCatalog.SteelCatalogInitialized == false)
       {
-        var dummy = new Init_SteelCatalog();
+        new Init_SteelCatalog();
       }
 
       _sectionSelectorForm = new SectionSelectorForm();

@@ -104,7 +104,6 @@ namespace CORE.Grasshopper
         is3d = false;
       }
 
-      var rhinoMaterial = attribute.ToRhinoMaterial();
       GH_Material material = new GH_Material(attribute.ToRhinoMaterial().RenderMaterial);
       if (is3d)
       {

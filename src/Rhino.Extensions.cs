@@ -30,7 +30,7 @@ namespace CORE.Grasshopper
 			if (attribute.HasName) attr.Name = attribute.Name;
 			foreach (var key in attribute.GetUserStrings().Keys)
 			{
-				var success = attr.SetUserString(key, attribute.GetUserStrings()[key]);
+				attr.SetUserString(key, attribute.GetUserStrings()[key]);
 			}
 
 			if (attribute.HasStrokeColor)

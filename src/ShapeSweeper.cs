@@ -33,7 +33,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewShape = DrawWShapeMShapeHPShape(wshape, justification, ref localCurves, isMetric);
+                        DrawWShapeMShapeHPShape(wshape, justification, ref localCurves, isMetric);
 
                         break;
                     case (int)SteelCatalog.ShapeType.WTShape:
@@ -45,7 +45,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewWTShape = DrawWTShapeMTShape(wtshape, justification, ref localCurves, isMetric);
+                        DrawWTShapeMTShape(wtshape, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.STShape:
                         isMetric = false;
@@ -56,7 +56,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewSTShape = DrawSTShape(stshape, justification, ref localCurves, isMetric);
+                        DrawSTShape(stshape, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.SShape:
                         isMetric = false;
@@ -67,7 +67,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewSShape = DrawSShape(sshape, justification, ref localCurves, isMetric);
+                        DrawSShape(sshape, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.Pipe:
                         isMetric = false;
@@ -78,7 +78,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewPipe = DrawHSSPipePipe(pipe, justification, ref localCurves, isMetric);
+                        DrawHSSPipePipe(pipe, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.MTShape:
                         isMetric = false;
@@ -89,7 +89,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewMTShape = DrawWTShapeMTShape(mtshape, justification, ref localCurves, isMetric);
+                        DrawWTShapeMTShape(mtshape, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.MShape:
                         isMetric = false;
@@ -100,7 +100,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewMShape = DrawWShapeMShapeHPShape(mshape, justification, ref localCurves, isMetric);
+                        DrawWShapeMShapeHPShape(mshape, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.MCChannel:
                         isMetric = false;
@@ -111,7 +111,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewMCChannel = DrawCChannelMCChannel(mcchannel, justification, ref localCurves, isMetric);
+                        DrawCChannelMCChannel(mcchannel, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.LLShape:
                         isMetric = false;
@@ -122,7 +122,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewLLShape = DrawLLShape(llshape, justification, ref localCurves, isMetric);
+                        DrawLLShape(llshape, justification, ref localCurves, isMetric);
                         isLLShape = true;
                         break;
                     case (int)SteelCatalog.ShapeType.HSSPipe:
@@ -134,7 +134,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewHSSPipe = DrawHSSPipePipe(hsspipe, justification, ref localCurves, isMetric);
+                        DrawHSSPipePipe(hsspipe, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.HSSTube:
                         isMetric = false;
@@ -148,7 +148,7 @@ namespace CORE.Grasshopper
                             }
                         }
 
-                        bool drewHSSTube = DrawHSSTube(hsstube, justification, ref localCurves, isMetric);
+                        DrawHSSTube(hsstube, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.HPShape:
                         isMetric = false;
@@ -159,7 +159,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewHPShape = DrawWShapeMShapeHPShape(hpshape, justification, ref localCurves, isMetric);
+                        DrawWShapeMShapeHPShape(hpshape, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.CChannel:
                         isMetric = false;
@@ -170,7 +170,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewCChannel = DrawCChannelMCChannel(cchannel, justification, ref localCurves, isMetric);
+                        DrawCChannelMCChannel(cchannel, justification, ref localCurves, isMetric);
                         break;
                     case (int)SteelCatalog.ShapeType.Angle:
                         isMetric = false;
@@ -181,7 +181,7 @@ namespace CORE.Grasshopper
                             isMetric = true;
                         }
 
-                        bool drewAngle = DrawAngle(angle, justification, ref localCurves, isMetric);
+                        DrawAngle(angle, justification, ref localCurves, isMetric);
                         break;
 
                 }
@@ -208,8 +208,7 @@ namespace CORE.Grasshopper
             if (ghCurve != null)
             {
                 railCurve = ghCurve.Value;
-                Vector3d tangent = new Vector3d();
-                tangent = railCurve.TangentAtStart;
+                Vector3d tangent = railCurve.TangentAtStart;
                 tangent.Reverse();
                 alignmentPlane = new Plane(railCurve.PointAtStart, tangent);
             }
@@ -735,7 +734,6 @@ namespace CORE.Grasshopper
 
                 double xH = Math.Round(shapeFlangeWidth / 2, r);
                 double yH = Math.Round(shapeWebThickness / 2, r);
-                double yUD = Math.Round(shapeDepth / 2, r);
 
                 Point3d pt1 = new Point3d(xH - yH, 0, 0);
                 Point3d pt2 = new Point3d(xH + yH, 0, 0);
@@ -832,7 +830,6 @@ namespace CORE.Grasshopper
 
                 double xH = Math.Round(shapeFlangeWidth / 2, r);
                 double yH = Math.Round(shapeWebThickness / 2, r);
-                double yUD = Math.Round(shapeDepth / 2, r);
 
                 Point3d pt1 = new Point3d(xH - yH, 0, 0);
                 Point3d pt2 = new Point3d(xH + yH, 0, 0);

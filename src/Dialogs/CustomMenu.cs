@@ -90,8 +90,7 @@ namespace CORE.Grasshopper
             sNameCB.DropDownHeight = 85;
             sNameCB.Size = new System.Drawing.Size(100, 20);
             sNameCB.TabIndex = 2;  
-            int shapeTypeIndex = DetermineShapeType(shapeTypeCB.SelectedItem.ToString(), false);
-            ShapeType = shapeTypeIndex;
+            ShapeType = DetermineShapeType(shapeTypeCB.SelectedItem.ToString(), false);
             Controls.Add(sNameCB);
             sNameCB.SelectedIndexChanged += new EventHandler(sNameCB_SelectedIndexChanged);
         }
@@ -587,16 +586,14 @@ namespace CORE.Grasshopper
         {
             UnitType = unitTypeCB.SelectedIndex;
             UnitTypeIndex = unitTypeCB.SelectedIndex;
-            int indexReset = DetermineShapeType(shapeTypeCB.SelectedItem.ToString(), false);
-            ShapeType = indexReset;
+            ShapeType = DetermineShapeType(shapeTypeCB.SelectedItem.ToString(), false);
             ShapeTypeIndex = shapeTypeCB.SelectedIndex; // keeps the same shapeType
         }
 
         // shapeType ComboBox Event Handler
         private void shapeTypeCB_SelectedIndexChanged(Object sender, EventArgs e)
         {
-            int indexReset = DetermineShapeType(shapeTypeCB.SelectedItem.ToString(), true);
-            ShapeType = indexReset;
+            ShapeType = DetermineShapeType(shapeTypeCB.SelectedItem.ToString(), true);
             ShapeTypeIndex = shapeTypeCB.SelectedIndex;
         }
 

@@ -11,7 +11,7 @@ namespace CORE.Grasshopper
         {
             if (SteelCatalog.SteelCatalogInitialized == false)
             {
-                var dummy = new Init_SteelCatalog();
+                new Init_SteelCatalog();
             }
             return GH_LoadingInstruction.Proceed;
         }
