@@ -45,7 +45,6 @@ namespace CORE.Grasshopper
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            // 000
             GH_Path path = new GH_Path();
             if (Params.Input[0].VolatileData.PathCount > 1) path = Params.Input[0].VolatileData.get_Path(RunCount - 1);
             path = path.AppendElement(RunCount - 1);
@@ -53,7 +52,7 @@ namespace CORE.Grasshopper
             bool dostream = false;
             if (!DA.GetData(5, ref dostream)) { return; }
 
-            // 001 Set up variables and get input data
+            // Set up variables and get input data
             string filepath = "";
             DA.GetData(0, ref filepath);
 
@@ -69,7 +68,7 @@ namespace CORE.Grasshopper
             bool live = false;
             if (!DA.GetData(3, ref live)) return;
 
-            // 002 Run if stream
+            // Run if stream
             if (dostream)
             {
                 Excel instance = new Excel(filepath, wsheet);

@@ -57,11 +57,10 @@ namespace CORE.Grasshopper
         }
         protected override void SolveInstance(IGH_DataAccess DA)
         {
-            // 000
             bool dostream = false;
             if (!DA.GetData(6, ref dostream)) { return; }
 
-            // 001 Set up variables and get input data
+            // Set up variables and get input data
             string filepath = "";
             DA.GetData(0, ref filepath);
 
@@ -80,7 +79,7 @@ namespace CORE.Grasshopper
             int mode = 0;
             DA.GetData(5, ref mode);
 
-            // 002 Run if stream
+            // Run if stream
             if (dostream)
             {
                 Excel instance = new Excel(filepath, wsheet);

@@ -40,7 +40,7 @@ namespace CORE.Grasshopper
             if (openFile)
             {
                 List<GeometryBase> geometries = new List<GeometryBase>();
-                List<Attribute> attributes = new List<Attribute>();;
+                List<Attribute> attributes = new List<Attribute>();
                 
                 using (var file3dm = File3dm.Read(path))
                 {
