@@ -148,12 +148,12 @@ namespace CORE.Grasshopper
 
 	    foreach (var goo in goos)
 	    {
-	        var btInput = new Attribute(attributes[counter]);
+	        var attribute = new Attribute(attributes[counter]);
 
 	        // Add Groups 
-	        if (btInput.HasGroups)
+	        if (attribute.HasGroups)
 	        {
-	            var groups = btInput.Groups;
+	            var groups = attribute.Groups;
 	            foreach (var group in groups)
 	            {
 	                if (group != "")
@@ -171,17 +171,17 @@ namespace CORE.Grasshopper
 	                        }
 
 	                        r_groupIndex = doc.Groups.FindName(group).Index;
-	                        btInput.AddToGroup(r_groupIndex);
+	                        attribute.AddToGroup(r_groupIndex);
 	                    }
 	                }
 	            }
 	        }
 
 	        // Handle required attribute bake automation
-	        btInput = doc.AddMaterial(btInput);
-	        btInput = doc.SetLayer(btInput);
-	        btInput = doc.SetGroups(btInput);
-	        btInput = doc.SetLineType(btInput);
+	        attribute = doc.AddMaterial(attribute);
+	        attribute = doc.SetLayer(attribute);
+	        attribute = doc.SetGroups(attribute);
+	        attribute = doc.SetLineType(attribute);
 
 
 	        if (goo.CastTo(out GeometryBase geo))
@@ -189,64 +189,64 @@ namespace CORE.Grasshopper
 	            switch (geo.ObjectType)
 	            {
 	                case Rhino.DocObjects.ObjectType.Brep:
-	                    doc.Objects.AddBrep((Brep) geo, btInput);
+	                    doc.Objects.AddBrep((Brep) geo, attribute);
 	                    break;
 	                case Rhino.DocObjects.ObjectType.Curve:
-	                    doc.Objects.AddCurve((Curve) geo, btInput);
+	                    doc.Objects.AddCurve((Curve) geo, attribute);
 	                    break;
 	                case Rhino.DocObjects.ObjectType.Mesh:
-	                    doc.Objects.AddMesh((Mesh) geo, btInput);
+	                    doc.Objects.AddMesh((Mesh) geo, attribute);
 	                    break;
 	                case Rhino.DocObjects.ObjectType.PointCloud:
-	                    doc.Objects.AddPointCloud((PointCloud) geo, btInput);
+	                    doc.Objects.AddPointCloud((PointCloud) geo, attribute);
 	                    break;
 	                case Rhino.DocObjects.ObjectType.SubD:
-	                    doc.Objects.AddSubD((SubD) geo, btInput);
+	                    doc.Objects.AddSubD((SubD) geo, attribute);
 	                    break;
 	                case Rhino.DocObjects.ObjectType.Surface:
-	                    doc.Objects.AddSurface((Surface) geo, btInput);
+	                    doc.Objects.AddSurface((Surface) geo, attribute);
 	                    break;
 	            }
 	        }
 	        else if (goo.CastTo(out Point3d pt))
 	        {
-	            doc.Objects.AddPoint(pt, btInput);
+	            doc.Objects.AddPoint(pt, attribute);
 	        }
 	        else if (goo.CastTo(out Circle circle))
 	        {
-	            doc.Objects.AddCircle(circle, btInput);
+	            doc.Objects.AddCircle(circle, attribute);
 	        }
 	        else if (goo.CastTo(out Arc arc))
 	        {
-	            doc.Objects.AddArc(arc, btInput);
+	            doc.Objects.AddArc(arc, attribute);
 	        }
 	        else if (goo.CastTo(out Box box))
 	        {
-	            doc.Objects.AddBox(box, btInput);
+	            doc.Objects.AddBox(box, attribute);
 	        }
 	        else if (goo.CastTo(out Ellipse ellipse))
 	        {
-	            doc.Objects.AddEllipse(ellipse, btInput);
+	            doc.Objects.AddEllipse(ellipse, attribute);
 	        }
 	        else if (goo.CastTo(out Extrusion extrusion))
 	        {
-	            doc.Objects.AddExtrusion(extrusion, btInput);
+	            doc.Objects.AddExtrusion(extrusion, attribute);
 	        }
 	        else if (goo.CastTo(out Line ln))
 	        {
-	            doc.Objects.AddLine(ln, btInput);
+	            doc.Objects.AddLine(ln, attribute);
 	        }
 	        else if (goo.CastTo(out Polyline polyln))
 	        {
-	            doc.Objects.AddPolyline(polyln, btInput);
+	            doc.Objects.AddPolyline(polyln, attribute);
 	        }
 	        else if (goo.CastTo(out Rectangle3d rectangle))
 	        {
-	            doc.Objects.AddRectangle(rectangle, btInput);
+	            doc.Objects.AddRectangle(rectangle, attribute);
 	        }
 	        else if (goo.CastTo(out Sphere sphere))
 	        {
-	            doc.Objects.AddSphere(sphere, btInput);
+	            doc.Objects.AddSphere(sphere, attribute);
 	        }
 
 	        counter++;
