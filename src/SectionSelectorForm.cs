@@ -154,7 +154,7 @@ namespace CORE.Grasshopper
 
             List<WShape> wShapes = new List<WShape>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 wShapes = SteelCatalog.myWShapes.Values.Reverse().ToList();
@@ -178,7 +178,7 @@ namespace CORE.Grasshopper
 
             List<MShape> mShapes = new List<MShape>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 mShapes = SteelCatalog.myMShapes.Values.Reverse().ToList();
@@ -201,7 +201,7 @@ namespace CORE.Grasshopper
 
             List<SShape> sShapes = new List<SShape>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 sShapes = SteelCatalog.mySShapes.Values.Reverse().ToList();
@@ -224,7 +224,7 @@ namespace CORE.Grasshopper
 
             List<HPShape> hPShapes = new List<HPShape>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 hPShapes = SteelCatalog.myHPShapes.Values.Reverse().ToList();
@@ -247,7 +247,7 @@ namespace CORE.Grasshopper
 
             List<CChannel> cChannels = new List<CChannel>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 cChannels = SteelCatalog.myCChannels.Values.Reverse().ToList();
@@ -270,7 +270,7 @@ namespace CORE.Grasshopper
 
             List<MCChannel> mCChannels = new List<MCChannel>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 mCChannels = SteelCatalog.myMCChannels.Values.Reverse().ToList();
@@ -293,7 +293,7 @@ namespace CORE.Grasshopper
 
             List<Angle> angles = new List<Angle>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 angles = SteelCatalog.myAngles.Values.Reverse().ToList();
@@ -316,7 +316,7 @@ namespace CORE.Grasshopper
 
             List<WTShape> wTShapes = new List<WTShape>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 wTShapes = SteelCatalog.myWTShapes.Values.Reverse().ToList();
@@ -339,7 +339,7 @@ namespace CORE.Grasshopper
 
             List<MTShape> mTShapes = new List<MTShape>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 mTShapes = SteelCatalog.myMTShapes.Values.Reverse().ToList();
@@ -362,7 +362,7 @@ namespace CORE.Grasshopper
 
             List<STShape> sTShapes = new List<STShape>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 sTShapes = SteelCatalog.mySTShapes.Values.Reverse().ToList();
@@ -385,7 +385,7 @@ namespace CORE.Grasshopper
 
             List<HSSTube> hSSTubes = new List<HSSTube>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 hSSTubes = SteelCatalog.myHSSTubes.Values.Reverse().ToList();
@@ -408,7 +408,7 @@ namespace CORE.Grasshopper
 
             List<HSSPipe> hSSPipes = new List<HSSPipe>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 hSSPipes = SteelCatalog.myHSSPipes.Values.Reverse().ToList();
@@ -431,7 +431,7 @@ namespace CORE.Grasshopper
 
             List<Pipe> pipes = new List<Pipe>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 pipes = SteelCatalog.myPipes.Values.Reverse().ToList();
@@ -454,7 +454,7 @@ namespace CORE.Grasshopper
 
             List<LLShape> lLShapes = new List<LLShape>();
 
-            if (unitsComboBox.SelectedIndex == 0)
+            if (unitsComboBox.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 //Reverse order
                 lLShapes = SteelCatalog.myLLShapes.Values.Reverse().ToList();

@@ -168,7 +168,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<WShape> wShapes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 wShapes = SteelCatalog.myWShapes.Values;
             }
@@ -198,7 +198,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<HSSPipe> hssPipes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 hssPipes = SteelCatalog.myHSSPipes.Values;
             }
@@ -228,7 +228,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<MShape> mShapes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 mShapes = SteelCatalog.myMShapes.Values;
             }
@@ -258,7 +258,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<HPShape> hpShapes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 hpShapes = SteelCatalog.myHPShapes.Values;
             }
@@ -288,7 +288,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<SShape> sShapes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 sShapes = SteelCatalog.mySShapes.Values;
             }
@@ -318,7 +318,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<CChannel> cChannels;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 cChannels = SteelCatalog.myCChannels.Values;
             }
@@ -348,7 +348,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<MCChannel> mcChannels;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 mcChannels = SteelCatalog.myMCChannels.Values;
             }
@@ -378,7 +378,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<WTShape> wtShapes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 wtShapes = SteelCatalog.myWTShapes.Values;
             }
@@ -407,7 +407,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<MTShape> mtShapes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 mtShapes = SteelCatalog.myMTShapes.Values;
             } else
@@ -436,7 +436,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<STShape> stShapes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 stShapes = SteelCatalog.mySTShapes.Values;
             }
@@ -466,7 +466,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<HSSTube> hssTubes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 hssTubes = SteelCatalog.myHSSTubes.Values;
             }
@@ -496,7 +496,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<Angle> angles;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 angles = SteelCatalog.myAngles.Values;
             }
@@ -526,7 +526,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<Pipe> pipes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 pipes = SteelCatalog.myPipes.Values;
             }
@@ -556,7 +556,7 @@ namespace CORE.Grasshopper
         {
             sNameCB.Items.Clear();
             IEnumerable<LLShape> llShapes;
-            if (unitTypeCB.SelectedIndex == 0)
+            if (unitTypeCB.SelectedIndex == (int)SteelCatalog.UnitType.Imperial)
             {
                 llShapes = SteelCatalog.myLLShapes.Values;
             }
