@@ -305,15 +305,15 @@ namespace CORE.Grasshopper
                     string[] collumn = line.Split (separator);
                     if (collumn [0] != null && collumn [0] != "")
                     {
-                        HSSPipe hssLapsohI = new HSSPipe (collumn [0], Convert.ToDouble (collumn [1]), Convert.ToDouble (collumn [2]), Convert.ToDouble (collumn [3]), Convert.ToDouble (collumn [4]), Convert.ToDouble (collumn [5]), Convert.ToDouble (collumn [6]), Convert.ToDouble (collumn [7]), Convert.ToDouble (collumn [8]), Convert.ToDouble (collumn [9]), Convert.ToDouble (collumn [10]), Convert.ToDouble (collumn [11]), Convert.ToDouble (collumn [12]), Convert.ToDouble (collumn [13]), Convert.ToDouble (collumn [14]), Convert.ToDouble (collumn [15]), Convert.ToDouble (collumn [16]));
-                        if (!SteelCatalog.myHSSPipes.ContainsKey (hssLapsohI.NAME))
+                        HSSPipe hssPipeI = new HSSPipe (collumn [0], Convert.ToDouble (collumn [1]), Convert.ToDouble (collumn [2]), Convert.ToDouble (collumn [3]), Convert.ToDouble (collumn [4]), Convert.ToDouble (collumn [5]), Convert.ToDouble (collumn [6]), Convert.ToDouble (collumn [7]), Convert.ToDouble (collumn [8]), Convert.ToDouble (collumn [9]), Convert.ToDouble (collumn [10]), Convert.ToDouble (collumn [11]), Convert.ToDouble (collumn [12]), Convert.ToDouble (collumn [13]), Convert.ToDouble (collumn [14]), Convert.ToDouble (collumn [15]), Convert.ToDouble (collumn [16]));
+                        if (!SteelCatalog.myHSSPipes.ContainsKey (hssPipeI.NAME))
                         {
-                            SteelCatalog.myHSSPipes.Add (hssLapsohI.NAME, hssLapsohI);
+                            SteelCatalog.myHSSPipes.Add (hssPipeI.NAME, hssPipeI);
                         }
-                        HSSPipe hssLapsohM = new HSSPipe (collumn [17], Convert.ToDouble (collumn [18]), Convert.ToDouble (collumn [19]), Convert.ToDouble (collumn [20]), Convert.ToDouble (collumn [21]), Convert.ToDouble (collumn [22]), Convert.ToDouble (collumn [23]), Convert.ToDouble (collumn [24]), Convert.ToDouble (collumn [25]), Convert.ToDouble (collumn [26]), Convert.ToDouble (collumn [27]), Convert.ToDouble (collumn [28]), Convert.ToDouble (collumn [29]), Convert.ToDouble (collumn [30]), Convert.ToDouble (collumn [31]), Convert.ToDouble (collumn [32]), Convert.ToDouble (collumn [33]));
-                        if (!SteelCatalog.myHSSPipesMetric.ContainsKey (hssLapsohM.NAME))
+                        HSSPipe hssPipeM = new HSSPipe (collumn [17], Convert.ToDouble (collumn [18]), Convert.ToDouble (collumn [19]), Convert.ToDouble (collumn [20]), Convert.ToDouble (collumn [21]), Convert.ToDouble (collumn [22]), Convert.ToDouble (collumn [23]), Convert.ToDouble (collumn [24]), Convert.ToDouble (collumn [25]), Convert.ToDouble (collumn [26]), Convert.ToDouble (collumn [27]), Convert.ToDouble (collumn [28]), Convert.ToDouble (collumn [29]), Convert.ToDouble (collumn [30]), Convert.ToDouble (collumn [31]), Convert.ToDouble (collumn [32]), Convert.ToDouble (collumn [33]));
+                        if (!SteelCatalog.myHSSPipesMetric.ContainsKey (hssPipeM.NAME))
                         {
-                            SteelCatalog.myHSSPipesMetric.Add (hssLapsohM.NAME, hssLapsohM);
+                            SteelCatalog.myHSSPipesMetric.Add (hssPipeM.NAME, hssPipeM);
                         }
                     }
                 }
