@@ -151,13 +151,13 @@ namespace CORE.Grasshopper
             var intType = 0;
             DA.GetData(1, ref intType);
             var options = DetermineShapeType((Systems)intSystem, (Types)intType);
-            var test = new List<string>();
-            DA.GetDataList(2, test);
-            if (test.Count > 0)
+            var sectionNames = new List<string>();
+            DA.GetDataList(2, sectionNames);
+            if (sectionNames.Count > 0)
             {
                 List<string> remove = new List<string>();
                 List<string> keep = new List<string>();
-                foreach (var item in test)
+                foreach (var item in sectionNames)
                 {
                     if (options.Contains(item)) { keep.Add(item); }
                     else { remove.Add(item); }
