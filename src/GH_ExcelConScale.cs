@@ -78,22 +78,28 @@ namespace CORE.Grasshopper
             if (dostream)
             {
                 Excel instance = new Excel(filepath, wsheet);
-                if (applySettings) instance.SetSettings(settings);
-                instance.ClearConditions(addrss);
-
-                if (colors.Count == 2)
+                try
                 {
-                    var result = instance.SetConditionalScale(addrss, colors[0], colors[1]);
-                    DA.SetData(0, result);
-                }
-                else if (colors.Count > 2)
-                {
-                    var result = instance.SetConditionalScale(addrss, colors[0], colors[1], colors[2]);
-                    DA.SetData(0, result);
-                }
+                    if (applySettings) instance.SetSettings(settings);
+                    instance.ClearConditions(addrss);
 
-                instance.Save();
-                instance.Close();
+                    if (colors.Count == 2)
+                    {
+                        var result = instance.SetConditionalScale(addrss, colors[0], colors[1]);
+                        DA.SetData(0, result);
+                    }
+                    else if (colors.Count > 2)
+                    {
+                        var result = instance.SetConditionalScale(addrss, colors[0], colors[1], colors[2]);
+                        DA.SetData(0, result);
+                    }
+
+                    instance.Save();
+                }
+                finally
+                {
+                    instance.Close();
+                }
             }
         }
         protected override Bitmap Icon => Resources.LORVELOR_Excel_Conditional_01;

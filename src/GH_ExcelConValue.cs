@@ -86,14 +86,20 @@ namespace CORE.Grasshopper
             if (dostream)
             {
                 Excel instance = new Excel(filepath, wsheet);
-                if (applySettings) instance.SetSettings(settings);
-                instance.ClearConditions(addrss);
+                try
+                {
+                    if (applySettings) instance.SetSettings(settings);
+                    instance.ClearConditions(addrss);
 
-                var result = instance.SetConditionalValue(addrss, (Excel.Conditions)type, value, color);
-                
-                instance.Save();
-                instance.Close();
-                DA.SetData(0, result);
+                    var result = instance.SetConditionalValue(addrss, (Excel.Conditions)type, value, color);
+
+                    instance.Save();
+                    DA.SetData(0, result);
+                }
+                finally
+                {
+                    instance.Close();
+                }
             }
         }
         protected override Bitmap Icon => Resources.LORVELOR_Excel_ConditionalV_01;

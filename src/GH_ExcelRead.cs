@@ -72,16 +72,22 @@ namespace CORE.Grasshopper
             if (dostream)
             {
                 Excel instance = new Excel(filepath, wsheet);
-                if (applySettings) instance.SetSettings(settings);
-                var result = instance.GetData(path, range);
+                try
+                {
+                    if (applySettings) instance.SetSettings(settings);
+                    var result = instance.GetData(path, range);
 
-                if (live) instance.GoLive(this);
+                    if (live) instance.GoLive(this);
 
-                instance.Save();
-                instance.Clear();
-                instance.Close();
+                    instance.Save();
+                    instance.Clear();
 
-                DA.SetDataTree(0, result);
+                    DA.SetDataTree(0, result);
+                }
+                finally
+                {
+                    instance.Close();
+                }
             }
         }
         protected override Bitmap Icon => Resources.LORVELOR_Excel_From_01;

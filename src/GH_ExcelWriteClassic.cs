@@ -114,14 +114,20 @@ namespace CORE.Grasshopper
             if (dostream)
             {
                 Excel instance = new Excel(filepath, wsheet);
-                if (applySettings) instance.SetSettings(settings);
-                if (mode == 2) instance.Clear();
+                try
+                {
+                    if (applySettings) instance.SetSettings(settings);
+                    if (mode == 2) instance.Clear();
 
-                var result = instance.SetData(texts, addrss, mode == 1);
+                    var result = instance.SetData(texts, addrss, mode == 1);
 
-                instance.Save();
-                instance.Close();
-                DA.SetData(0, addrss + ":" + result);
+                    instance.Save();
+                    DA.SetData(0, addrss + ":" + result);
+                }
+                finally
+                {
+                    instance.Close();
+                }
             }
         }
         protected override Bitmap Icon => Resources.LORVELOR_Excel_ToFast_01;

@@ -143,6 +143,22 @@ namespace CORE.Toolbox.Grasshopper.Tests
         }
 
         [Fact]
+        public void AComponentThatFailsStillClosesItsWorkbook()
+        {
+            // a bad address throws after the workbook is open: set to close, it is closed all the same, so a later read sees the file
+            foreach (var failing in new[] { "x = XL Out\nx.D <- a.A\nx.A = ZZ\nx.C = 2", "x = XL Out*\nx.D = p;q\nx.A = ZZ\nx.C = 2",
+                "x = XL Value\nx.R = B2:C\nx.V = 1", "x = XL Scale\nx.R = B2:C", "x = XL In\nx.R = B2:C" })
+            {
+                var path = Book();
+                var host = TestHost.Canvas("a = Attributes", "a.K = k", "a.V = v", "s = XL Settings", "s.V = true", "s.S = true", "s.C = true",
+                    failing, "x.Wb = " + path, "x.Ws = Beta", "x.O <- s.O", "x._S = true");
+                Assert.Single(host.Messages("x", GH_RuntimeMessageLevel.Error));
+                using (var wb = new XLWorkbook(path)) { wb.Worksheet("Beta").Cell("B3").Value = "edited"; wb.Save(); }
+                Assert.Equal(new[] { "edited" }, TestHost.Canvas("r = XL In", "r.Wb = " + path, "r.Ws = Beta", "r.R = B3:B3", "r._S = true").Texts("r.D"));
+            }
+        }
+
+        [Fact]
         public void CellAddressesRoundTripPastColumnZ()
         {
             Assert.Equal(new[] { "A1", "Z1", "AA2", "AZ3", "ZZ10", "AAA1" },
