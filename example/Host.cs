@@ -87,7 +87,7 @@ namespace Example
             {
                 ["new"] = _ => RhinoDoc.Create(null),
                 ["open"] = path => Out.WriteLine("opened " + path + ": " + RhinoDoc.Open(path, out bool _).Objects.Count() + " objects"),
-                ["save"] = path => { RhinoDoc.ActiveDoc.Write3dmFile(path, new FileWriteOptions()); Out.WriteLine("saved " + path); },
+                ["save"] = path => Out.WriteLine(RhinoDoc.ActiveDoc.Write3dmFile(path, new FileWriteOptions()) ? "saved " + path : throw new HostException("cannot write " + path)),
                 ["select"] = text => Out.WriteLine("selected " + RhinoDoc.ActiveDoc.Objects.Select(text.Split(';').Select(Guid).ToList(), true) + " objects"),
                 ["solve"] = _ => { Solve(); Print(); },
                 ["menu"] = rest => Click(Word(rest, out string item), item),
@@ -158,7 +158,7 @@ namespace Example
         {
             var verb = Word(line, out string rest);
             Match m;
-            if (verbs.TryGetValue(verb, out var action) && !Regex.IsMatch(line, @"^\w+\s*[=.]")) action(rest);
+            if (verbs.TryGetValue(verb, out var action) && !Regex.IsMatch(line, @"^\w+(\s*=|\.)")) action(rest);
             else if ((m = Regex.Match(line, @"^(\w+)\s*=\s*ref\s+(.+)$")).Success) Reference(m.Groups[1].Value, m.Groups[2].Value);
             else if ((m = Regex.Match(line, @"^(\w+)\s*=\s*(.+)$")).Success) Place(m.Groups[1].Value, m.Groups[2].Value.Trim());
             else if ((m = Regex.Match(line, @"^(\w+)\.(.+?)\s*<-\s*(\w+)(?:\.(.+))?$")).Success) Wire(m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Value, m.Groups[4].Success ? m.Groups[4].Value.Trim() : null);

@@ -111,10 +111,11 @@ namespace CORE.Grasshopper
                 };
 
                 doc.ModelUnitSystem = (UnitSystem)units;
-                doc.Write3dmFile(filePath, options);
+                bool written = doc.Write3dmFile(filePath, options);
                 doc.Dispose();
                 
-                DA.SetData(0, filePath);
+                if (written) DA.SetData(0, filePath);
+                else AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The file could not be written: " + filePath);
             }
         }
 

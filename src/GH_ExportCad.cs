@@ -98,10 +98,11 @@ namespace CORE.Grasshopper
                 var doc = ghGeometries.CompileRhDoc(ghAttributes);
                 
                 doc.ModelUnitSystem = (UnitSystem)units;
-                doc.Export(filePath);
+                bool written = doc.Export(filePath);
                 doc.Dispose();
                 
-                DA.SetData(0, filePath);
+                if (written) DA.SetData(0, filePath);
+                else AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The file could not be written: " + filePath);
             }
         }
         protected override Bitmap Icon => Properties.Resources.LORVELOR_Files_DWG_01;

@@ -75,10 +75,11 @@ namespace CORE.Grasshopper
             if (save)
             {
                 var doc = ghGeometries.CompileRhDoc(ghAttributes);
-                doc.Export(filePath);
+                bool written = doc.Export(filePath);
                 doc.Dispose();
                 
-                DA.SetData(0, filePath);
+                if (written) DA.SetData(0, filePath);
+                else AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The file could not be written: " + filePath);
             }
         }
 

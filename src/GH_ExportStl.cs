@@ -57,10 +57,11 @@ namespace CORE.Grasshopper
             if (save)
             {
                 var doc = ghMeshes.CompileRhDoc(ghAttributes);
-                doc.Export(filePath);
+                bool written = doc.Export(filePath);
                 doc.Dispose();
                 
-                DA.SetData(0, filePath);
+                if (written) DA.SetData(0, filePath);
+                else AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The file could not be written: " + filePath);
             }
         }
 

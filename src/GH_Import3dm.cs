@@ -44,6 +44,11 @@ namespace CORE.Grasshopper
                 
                 using (var file3dm = File3dm.Read(path))
                 {
+                    if (file3dm == null)
+                    {
+                        AddRuntimeMessage(GH_RuntimeMessageLevel.Error, path + " is not a Rhino 3D model file");
+                        return;
+                    }
                     foreach (var obj in file3dm.Objects)
                     {
                         if (obj.Geometry != null)

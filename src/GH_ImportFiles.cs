@@ -32,7 +32,7 @@ namespace CORE.Grasshopper
 
       // Check that file is DwG or DXF. 
       if (!File.Exists(filepath)) return;
-      if (Path.GetExtension(filepath) != ".dwg" && Path.GetExtension(filepath) != ".dxf") return;
+      if (Path.GetExtension(filepath).ToLower() != ".dwg" && Path.GetExtension(filepath).ToLower() != ".dxf") return;
 
       if (importFile)
       {
@@ -71,7 +71,7 @@ namespace CORE.Grasshopper
       if (!File.Exists(filepath)) return;
 
       // Check that file has a valid extension. 
-      string ext = Path.GetExtension(filepath);
+      string ext = Path.GetExtension(filepath).ToLower();
       bool validExt = false;
       foreach (Constants.Extensions e in Enum.GetValues(typeof(Constants.Extensions)))
       {
@@ -137,7 +137,7 @@ namespace CORE.Grasshopper
 
       // Check that file is an Obj. 
       if (!File.Exists(filepath)) return;
-      if (Path.GetExtension(filepath) != ".obj") return;
+      if (Path.GetExtension(filepath).ToLower() != ".obj") return;
 
       if (importFile)
       {
@@ -176,7 +176,7 @@ namespace CORE.Grasshopper
 
       // Check that file is an Stl. 
       if (!File.Exists(filepath)) return;
-      if (Path.GetExtension(filepath) != ".stl") return;
+      if (Path.GetExtension(filepath).ToLower() != ".stl") return;
 
       if (importFile)
       {
@@ -215,7 +215,7 @@ namespace CORE.Grasshopper
 
       // Check that file is an Svg. 
       if (!File.Exists(filepath)) return;
-      if (Path.GetExtension(filepath) != ".svg") return;
+      if (Path.GetExtension(filepath).ToLower() != ".svg") return;
 
       if (importFile)
       {

@@ -129,6 +129,7 @@ namespace CORE.Grasshopper
 			atts.Add(new Attribute(obj.Attributes));
 
 		}
+		doc.Dispose();
 		geometry = l;
 		attributes = atts;
 	}

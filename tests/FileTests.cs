@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Example;
+using Grasshopper.Kernel;
 using Rhino;
 using Rhino.DocObjects;
 using Rhino.Geometry;
@@ -53,6 +54,17 @@ namespace CORE.Toolbox.Grasshopper.Tests
 
             host = Canvas("e = Export 3DM", "e.G = " + Geometry, "e.D = DIR", "e.N = old", "e.V = 3", "e.S = true");
             Assert.Contains("document version=5 units=Meters", Text("old.3dm"));
+
+            File.WriteAllText(Path.Combine(dir, "notes.3dm"), "not a model");
+            host = Canvas("i = Import 3DM", "i.P = DIR/notes.3dm", "i.I = true");
+            Assert.Equal(new[] { dir + "/notes.3dm is not a Rhino 3D model file" }, host.Messages("i", GH_RuntimeMessageLevel.Error));
+
+            // the example's verbs take a path that starts with a dot
+            var cwd = Directory.GetCurrentDirectory();
+            Directory.SetCurrentDirectory(dir);
+            try { host.Do("open ./old.3dm"); }
+            finally { Directory.SetCurrentDirectory(cwd); }
+            Assert.Equal(4, RhinoDoc.ActiveDoc.Objects.Count());
         }
 
         [Fact]
@@ -153,6 +165,19 @@ namespace CORE.Toolbox.Grasshopper.Tests
                 ("Import File", "3dm"), ("Import 3DM", "missing.3dm"), ("Import CAD", "dwg"), ("Import OBJ", "obj") };
             host = TestHost.Canvas(ins.Select((c, k) => $"i{k} = {c.Item1}\ni{k}.P = {dir}/{(c.Item2.Contains('.') ? c.Item2 : "doc." + c.Item2)}\ni{k}.I = {k < 7}").ToArray());
             Assert.All(Enumerable.Range(0, 9), k => Assert.Empty(host.Items($"i{k}.G")));
+
+            // an extension in capitals is still that extension
+            var upper = new[] { ("Import CAD", "DXF"), ("Import OBJ", "OBJ"), ("Import STL", "STL"), ("Import SVG", "SVG"), ("Import File", "DWG") };
+            foreach (var c in upper) File.Copy(Path.Combine(dir, "doc.3dm"), Path.Combine(dir, "UPPER." + c.Item2));
+            host = TestHost.Canvas(upper.Select((c, k) => $"i{k} = {c.Item1}\ni{k}.P = {dir}/UPPER.{c.Item2}\ni{k}.I = true").ToArray());
+            Assert.All(Enumerable.Range(0, 5), k => Assert.Single(host.Items($"i{k}.G")));
+
+            // a folder that cannot be written: an error, and no path
+            var failed = outs.Where(n => n != "Export SVG").ToArray();
+            host = TestHost.Canvas(failed.Select((n, k) => $"e{k} = {n}\ne{k}.G = line(0,0,0 1,0,0)\ne{k}.D = {dir}/missing\ne{k}.N = none\ne{k}.S = true")
+                .Concat(new[] { "t = Export STL", "t.M = mesh(0,0,0 1,1,1)", $"t.D = {dir}/missing", "t.N = none", "t.S = true" }).ToArray());
+            Assert.All(failed.Select((n, k) => $"e{k}").Append("t"), e => Assert.Empty(host.Items(e + ".P")));
+            Assert.All(failed.Select((n, k) => $"e{k}").Append("t"), e => Assert.Contains(host.Messages(e, GH_RuntimeMessageLevel.Error), m => m.StartsWith("The file could not be written: ")));
         }
     }
 }

@@ -74,6 +74,12 @@ namespace Rhino.FileIO
         static KeyValuePair<string, string> KV(string k, object v) =>
             new KeyValuePair<string, string>(k, v is double d ? F(d) : Convert.ToString(v, CultureInfo.InvariantCulture));
 
+        public static bool TryWrite(RhinoDoc doc, string path, int version)
+        {
+            try { Write(doc, path, version); return true; }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { return false; }
+        }
+
         public static void Write(RhinoDoc doc, string path, int version)
         {
             var sb = new StringBuilder();
