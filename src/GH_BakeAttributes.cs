@@ -109,8 +109,13 @@ namespace CORE.Grasshopper
                     var sub = geo as GH_SubD;
                     id = rhinoDoc.Objects.AddSubD(sub.Value, attribute);
                 }
+                else if (geo is IGH_BakeAwareData bakeable)
+                {
+                    bakeable.BakeGeometry(rhinoDoc, attribute, out id);
+                }
 
-                DA.SetData(0, id.ToString());
+                if (id == Guid.Empty) AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "The geometry could not be baked");
+                else DA.SetData(0, id.ToString());
             }
         }
         protected override System.Drawing.Bitmap Icon => Properties.Resources.LORVELOR_Attr_Bake_01;

@@ -36,10 +36,15 @@ namespace CORE.Grasshopper
         {
             string guidAsString = string.Empty;
 
-            DA.GetData(0, ref guidAsString);
+            if (!DA.GetData(0, ref guidAsString)) return;
 
             var rhinoDoc = RhinoDoc.ActiveDoc;
-            var objref = new ObjRef(rhinoDoc, new Guid(guidAsString));
+            if (!Guid.TryParse(guidAsString, out Guid id) || rhinoDoc.Objects.FindId(id) == null)
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "\"" + guidAsString + "\" is not the GUID of an object in the active document");
+                return;
+            }
+            var objref = new ObjRef(rhinoDoc, id);
             var att = objref.Object().Attributes;
 
             List<string> keys = new List<string>();

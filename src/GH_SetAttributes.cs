@@ -36,12 +36,16 @@ namespace CORE.Grasshopper
             string guid = string.Empty;
             Attribute attribute = new Attribute();
 
-            DA.GetData<string>(0, ref guid);
+            if (!DA.GetData<string>(0, ref guid)) return;
             DA.GetData(1, ref attribute);
 
             attribute = new Attribute(attribute);
 
-            Guid _id = new Guid(guid);
+            if (!Guid.TryParse(guid, out Guid _id) || Rhino.RhinoDoc.ActiveDoc.Objects.FindId(_id) == null)
+            {
+                AddRuntimeMessage(GH_RuntimeMessageLevel.Error, "\"" + guid + "\" is not the GUID of an object in the active document");
+                return;
+            }
 
             var objref = RhExtensions.UpdateAttributes(Rhino.RhinoDoc.ActiveDoc, _id, attribute);
 

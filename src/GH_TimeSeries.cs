@@ -50,7 +50,6 @@ namespace CORE.Grasshopper
             if (!DA.GetData(1, ref end)) return;
 
 
-            int startHOY = ((start.DayOfYear - 1) * 24) + start.Hour;
             double totalHours = (end - start).TotalHours;
             double totalDays = (end - start).TotalDays;
             DateTime beginning = start;
@@ -60,9 +59,9 @@ namespace CORE.Grasshopper
 
             for (int i = 0; i < totalHours; i++)
             {
-                HOYList.Add(startHOY + i);
-
                 var nextDate = beginning.AddHours(i);
+                HOYList.Add(((nextDate.DayOfYear - 1) * 24) + nextDate.Hour);
+
                 dateTimes.Add(nextDate);
             }
 

@@ -79,7 +79,7 @@ namespace CORE.Grasshopper
 
 	        foreach (var key in attrib.GetUserStrings().Keys)
 	        {
-		        attribDict.Add(key, attrib.GetUserString(key)); // Create a dictionary for each object, to store their userstrings 
+		        attribDict[key] = attrib.GetUserString(key); // Create a dictionary for each object, to store their userstrings 
 
 	            if (!attribKeys.Contains(key))
 	            {

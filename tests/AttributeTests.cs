@@ -92,7 +92,8 @@ namespace CORE.Toolbox.Grasshopper.Tests
                 "n = Save Attr", "n.A <- a.A", "n.D = " + dir, "n.N = skipped", "n.S = false",
                 "x = Save Attr", "x.A <- a.A", "x.D = " + dir + "/missing", "x.N = attrs", "x.S = true",
                 "q = Attributes", "q.N = 6\" pipe", "q.K = path", "q.V = C:\\temp", "e = Save Attr", "e.A <- q.A", "e.D = " + dir, "e.N = quoted", "e.S = true",
-                "v = Save Attr", "v.A <- q.A", "v.D = " + dir, "v.N = quoted", "v.F = 1", "v.S = true");
+                "v = Save Attr", "v.A <- q.A", "v.D = " + dir, "v.N = quoted", "v.F = 1", "v.S = true",
+                "k = Attributes", "k.N = wall", "k.K = id;name", "k.V = W1;outer wall", "t = Save Attr", "t.A <- k.A", "t.D = " + dir, "t.N = keys", "t.F = 1", "t.S = true");
             var ids = host.Items("a.A").Concat(host.Items("b.A")).Select(g => ((CoreAttribute)g.ScriptVariable()).ObjectId.ToString()).ToList();
             Assert.Equal(new[] { dir + "\\attrs.json" }, host.Texts("j.P"));
             Assert.Equal(new[] { dir + "\\attrs.csv" }, host.Texts("c.P"));
@@ -109,8 +110,10 @@ namespace CORE.Toolbox.Grasshopper.Tests
             Assert.Equal(new[] { "\t\t\"name\":\"6\\\" pipe\",", "\t\t\"path\": \"C:\\\\temp\"" }, File.ReadAllLines(Path.Combine(dir, "quoted.json")).Skip(3).Take(2));
             Assert.Equal($"\"{q}\",\"6\"\" pipe\",\"C:\\temp\"", File.ReadAllLines(Path.Combine(dir, "quoted.csv"))[1]);
 
+            Assert.Equal(new[] { "\"id\",\"name\"", "\"W1\",\"outer wall\"" }, File.ReadAllLines(Path.Combine(dir, "keys.csv")));   // user strings named id and name fill those columns
+
             Assert.Empty(host.Items("n.P"));
-            Assert.Equal(new[] { "attrs.csv", "attrs.json", "quoted.csv", "quoted.json" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f));
+            Assert.Equal(new[] { "attrs.csv", "attrs.json", "keys.csv", "quoted.csv", "quoted.json" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f));
             Assert.Empty(host.Items("x.P"));
             Assert.Contains("The provided folder path does not exist. Please verify this is a valid path.", host.Messages("x", GH_RuntimeMessageLevel.Error));
             host.Document.FilePath = Path.Combine(dir, "canvas.gh");            // a saved canvas: the missing folder is still the one checked
@@ -150,6 +153,12 @@ namespace CORE.Toolbox.Grasshopper.Tests
             Assert.All(objects.Take(8), o => Assert.Equal((3, "0;1", "wall", 2.0), (o.Attributes.LayerIndex, string.Join(";", o.Attributes.GetGroupList()), o.Attributes.GetUserString("type"), o.Attributes.PlotWeight)));
             Assert.Equal((4, "1"), (objects[8].Attributes.LayerIndex, string.Join(";", objects[8].Attributes.GetGroupList())));
 
+            // a point cloud is baked too
+            host = TestHost.Canvas();
+            var cloud = RhinoDoc.ActiveDoc.Objects.AddPointCloud(new Rhino.Geometry.PointCloud(new[] { new Rhino.Geometry.Point3d(0, 0, 0), new Rhino.Geometry.Point3d(1, 1, 1) }), null);
+            host.Play(new[] { "r = ref " + cloud, "b = Bake Attr", "b.G <- r", "b.B = true" });
+            Assert.IsType<Rhino.Geometry.PointCloud>(RhinoDoc.ActiveDoc.Objects.FindId(new Guid(host.Texts("b.I").Single())).Geometry);
+
             // a new layer takes the attribute's layer visibility
             var hidden = new CoreAttribute { LayerName = "Site::Hidden", LayerVisible = false };
             CORE.Grasshopper.RhExtensions.SetLayer(doc, hidden);
@@ -175,6 +184,14 @@ namespace CORE.Toolbox.Grasshopper.Tests
             Assert.Equal("TTT-D1971210_E0_O1_R0.1_M0.5", doc.Objects.FindId(new Guid(ids[1])).Attributes.RenderMaterial.Name);
             Assert.Equal(new[] { "Default", "Site", "Site::Walls", "Archive" }, doc.Layers.Select(l => l.FullPath));
             Assert.Equal(0, doc.Objects.FindId(new Guid(ids[2])).Attributes.LayerIndex); // the line is untouched
+
+            // text that is no GUID, or the GUID of no object: an error, and no output
+            var unknown = Guid.NewGuid().ToString();
+            host = TestHost.Canvas("open " + file, "a = Attributes", "s = Set Attributes", "s.G = no guid;" + unknown, "s.A <- a.A", "r = Get Attributes", "r.G = no guid;" + unknown);
+            Assert.Empty(host.Items("s.G").Concat(host.Items("r.A")));
+            foreach (var id in new[] { "s", "r" })
+                Assert.Equal(new[] { "\"no guid\" is not the GUID of an object in the active document", $"\"{unknown}\" is not the GUID of an object in the active document" },
+                    host.Messages(id, GH_RuntimeMessageLevel.Error));
         }
 
         [Fact]

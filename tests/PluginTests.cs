@@ -45,6 +45,7 @@ namespace CORE.Toolbox.Grasshopper.Tests
             Assert.Equal(Enumerable.Range(0, 30).Select(i => i.ToString()), host.Texts("a.HOYs"));
             var dates = host.Items("a.Dates").Select(g => (DateTime)g.ScriptVariable()).ToList();
             Assert.Equal(Enumerable.Range(0, 30).Select(i => new DateTime(2026, 1, 1).AddHours(i)), dates);
+            Assert.Equal(new[] { "8758", "8759", "0" }, TestHost.Canvas("a = Times", "a.S = 2026-12-31 22:00", "a.E = 2027-01-01 01:00").Texts("a.H"));   // a new year starts at 0
 
             // End before Start: negative totals, no hours
             host = TestHost.Canvas("a = Times", "a.S = 2026-01-02 06:00", "a.E = 2026-01-01 00:00");

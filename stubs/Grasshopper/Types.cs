@@ -120,6 +120,7 @@ namespace Grasshopper.Kernel.Types
                 case Brep b: obj_guid = o.AddBrep(b, att); break;
                 case Mesh m: obj_guid = o.AddMesh(m, att); break;
                 case SubD s: obj_guid = o.AddSubD(s, att); break;
+                case PointCloud pc: obj_guid = o.AddPointCloud(pc, att); break;
                 default: obj_guid = Guid.Empty; break;
             }
             return obj_guid != Guid.Empty;
