@@ -59,11 +59,10 @@ namespace Rhino
 
         public ObjectAttributes CreateDefaultAttributes() => new ObjectAttributes { LayerIndex = Layers.CurrentLayerIndex };
 
-        /// <summary>False when the file cannot be written (a missing or read-only folder), as in Rhino.</summary>
-        public bool Write3dmFile(string path, FileIO.FileWriteOptions options) => FileIO.DocumentText.TryWrite(this, path, options?.FileVersion ?? 7);
+        public bool Write3dmFile(string path, FileIO.FileWriteOptions options) => FileIO.DocumentText.Write(this, path, options?.FileVersion ?? 7);
 
         /// <summary>Writes the document in the one plain form, whatever the extension; false when it cannot.</summary>
-        public bool Export(string filePath) => FileIO.DocumentText.TryWrite(this, filePath, 7);
+        public bool Export(string filePath) => FileIO.DocumentText.Write(this, filePath, 7);
 
         /// <summary>Adds the file's tables (merged by name and full path) and objects to this document.</summary>
         public bool Import(string filePath) => FileIO.DocumentText.Read(this, filePath);

@@ -74,13 +74,8 @@ namespace Rhino.FileIO
         static KeyValuePair<string, string> KV(string k, object v) =>
             new KeyValuePair<string, string>(k, v is double d ? F(d) : Convert.ToString(v, CultureInfo.InvariantCulture));
 
-        public static bool TryWrite(RhinoDoc doc, string path, int version)
-        {
-            try { Write(doc, path, version); return true; }
-            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { return false; }
-        }
-
-        public static void Write(RhinoDoc doc, string path, int version)
+        /// <summary>False when the file cannot be written (a missing or read-only folder), as in Rhino.</summary>
+        public static bool Write(RhinoDoc doc, string path, int version)
         {
             var sb = new StringBuilder();
             sb.AppendLine("RhinoDoc text 1");
@@ -117,7 +112,8 @@ namespace Rhino.FileIO
                 sb.AppendLine(Line("object", f));
                 sb.AppendLine("geometry " + GeometryText.Write(o.Geometry));
             }
-            File.WriteAllText(path, sb.ToString());
+            try { File.WriteAllText(path, sb.ToString()); return true; }
+            catch (Exception e) when (e is IOException || e is UnauthorizedAccessException) { return false; }
         }
 
         static string Typed(object v)
